@@ -155,6 +155,49 @@ public System.String sToNameSub {
   
 
 /// <summary>
+/// Row wrapper for the Greetings table of greetings, keyed by cGreetings.
+/// </summary>
+public class Greetings_Class : Artemis.AutoMidClass
+{
+public Greetings_Class() : base(4)
+{
+  this.AutoSqlApp.M_TableName = "Greetings";
+this.@TypeApp.Columns.Add("cGreetings", typeof(System.String));
+this.@TypeApp.Columns.Add("sGreetings", typeof(System.String));
+this.@TypeApp.Columns.Add("sGreetingsSub", typeof(System.String));
+DataColumn[] p1 = { this.@TypeApp.Columns["cGreetings"] };
+this.@TypeApp.PrimaryKey = p1;
+this.@DataApp.TableName = "Greetings";
+
+  int j;
+  
+  j = 0;
+  while(j <= this.@TypeApp.Columns.Count - 1) {
+    this.@DataApp.Columns.Add(this.@TypeApp.Columns[j].Caption, this.@TypeApp.Columns[j].DataType);
+    j++;
+  }
+this.@DataApp.Rows.Add(this.@DataApp.NewRow());
+this.Index = 0;
+}
+
+  public System.String cGreetings { 
+			get{ return (System.String)((System.String)this.M_GetValue("cGreetings")); }
+			set{ this.M_SetValue("cGreetings",value); }
+		}
+public System.String sGreetings { 
+			get{ return (System.String)((System.String)this.M_GetValue("sGreetings")); }
+			set{ this.M_SetValue("sGreetings",value); }
+		}
+public System.String sGreetingsSub { 
+			get{ return (System.String)((System.String)this.M_GetValue("sGreetingsSub")); }
+			set{ this.M_SetValue("sGreetingsSub",value); }
+		}
+  
+}
+
+  
+
+/// <summary>
 /// Row wrapper for the Type table, keyed by the integer cTYPEID.
 /// </summary>
 public class Type_Class : Artemis.AutoMidClass
