@@ -818,7 +818,7 @@ namespace Artemis
                             // the same length. If the lengths differ, the statements run without a
                             // parameter.
                             if (imagemode == true && comtext.Count == imagex.Count)
-                                DbCmOracletrans.Parameters.AddWithValue("?", SqlDbType.Image).Value = imagex[i]; 
+                                DbCmOracletrans.Parameters.Add("?", SqlDbType.Image).Value = imagex[i]; 
 
                             DbCmOracletrans.ExecuteNonQuery();
                         }
@@ -983,7 +983,7 @@ namespace Artemis
                             OracleCmdTransaction.CommandText = DBCL.Fu_All2String(comtext[i]);
 
                             if (imagemode == true && comtext.Count == imagex.Count)
-                                OracleCmdTransaction.Parameters.AddWithValue("?", SqlDbType.Image).Value = imagex[i]; 
+                                OracleCmdTransaction.Parameters.Add("?", SqlDbType.Image).Value = imagex[i]; 
 
                             OracleCmdTransaction.ExecuteNonQuery();
                         }
