@@ -848,7 +848,7 @@ namespace Artemis
                             DbCmSQLiteTrans.CommandText = DBCL.Fu_All2String(comtext[i]);
 
                             if (imagemode == true && comtext.Count == imagex.Count)
-                                DbCmSQLiteTrans.Parameters.AddWithValue("?", SqlDbType.Image).Value = imagex[i]; 
+                                DbCmSQLiteTrans.Parameters.AddWithValue("?", imagex[i]); 
 
                             DbCmSQLiteTrans.ExecuteNonQuery();
                         }
@@ -1008,7 +1008,7 @@ namespace Artemis
                             SQLiteCmdTransaction.CommandText = DBCL.Fu_All2String(comtext[i]);
 
                             if (imagemode == true && comtext.Count == imagex.Count)
-                                SQLiteCmdTransaction.Parameters.AddWithValue("?", SqlDbType.Image).Value = imagex[i]; 
+                                SQLiteCmdTransaction.Parameters.AddWithValue("?", imagex[i]); 
 
                             SQLiteCmdTransaction.ExecuteNonQuery();
                         }

@@ -44,8 +44,11 @@ namespace Artemis
             AutoSqlApp.M_Mode = mode;
             M_nMode = mode;
         }
-        private void AutoMidClassBySqlFU(string sqldoc, string tablename, DBCLACT dbc)
+        private void AutoMidClassBySqlFU(string sqldoc, string tablename, int mode, DBCLACT dbc)
         {
+            AutoSqlApp.M_Mode = mode;
+            M_nMode = mode;
+            AutoSqlApp.M_TableName = tablename;
             TypeApp.Autoitem(sqldoc, tablename, dbc, true);
             DataApp.TableName = tablename;
             for (int i = 0; i <= TypeApp.Columns.Count - 1; i++)
@@ -104,11 +107,11 @@ namespace Artemis
 
         public AutoMidClass(string sqldoc, string tablename, int mode)
         {
-            AutoMidClassBySqlFU(sqldoc, tablename, DBCL.MainDBCL);
+            AutoMidClassBySqlFU(sqldoc, tablename, mode, DBCL.MainDBCL);
         }
         public AutoMidClass(string sqldoc, string tablename, int mode,DBCLACT dbc)
         {
-            AutoMidClassBySqlFU(sqldoc, tablename, dbc);
+            AutoMidClassBySqlFU(sqldoc, tablename, mode, dbc);
         }
         public void Clear()
         {
