@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using Artemis;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>
