@@ -302,9 +302,11 @@ namespace Artemis
             TableLoad dt = new TableLoad();
             if (dt.Autoitem(tablef, tablename))
             {
-                // The old table is removed unconditionally; Remove on a name that is not present
-                // throws.
-                Tables.Remove(tablename);
+                // An existing table with the same name is dropped first.
+                if (Tables.IndexOf(tablename) != -1)
+                {
+                    Tables.Remove(tablename);
+                }
                 Tables.Add(dt);
                 return true;
             }
@@ -338,12 +340,11 @@ namespace Artemis
         public bool Autoitem(string filename, AutoLoad tableformat, string tablename, string Vch)
         {
             AutoLoad Csvdata = new AutoLoad();
-            // Creates the target table from tableformat's columns before the file is read. The Vch
-            // argument is ignored: rows are always split on "," from index 0 to 0, in the system
-            // default encoding.
+            // Creates the target table from tableformat's columns before the file is read. Rows
+            // are split on Vch from index 0 to the end (0), in the system default encoding.
             Autoitem(tableformat, tablename);
             Csvdata.FileAutoitem(filename, Encoding.Default);
-            return Autoitem(Csvdata, tableformat, tablename, 0, 0, ",");
+            return Autoitem(Csvdata, tableformat, tablename, 0, 0, Vch);
         }
 
 

@@ -207,7 +207,7 @@ namespace Artemis
         {
             AutoLoad Csvdata = new AutoLoad();
             Csvdata.FileAutoitem(filename,System.Text.Encoding.Default);
-            return this.Autoitem(Csvdata, tableformat, tablename, 0, Csvdata.Count-1, ",");
+            return this.Autoitem(Csvdata, tableformat, tablename, 0, Csvdata.Count-1, Vch);
         }
         public  bool Autoitem(string filename,Encoding endcodex,AutoLoad tableformat, string tablename, int startindex, int endindex, string Vch)
         {
