@@ -791,7 +791,7 @@ namespace Artemis
                 }
                 if (formatvalue.IndexOf("+") != -1)
                 {
-                    regtex += "^+^-";
+                    regtex += "^+^\\-";
                 }
                 if (formatvalue.IndexOf("#") != -1)
                 {

@@ -25,7 +25,7 @@ namespace Fenmenex.FC
             if (formatvalue.IndexOf("A") != -1) strP = strP + "^A-Z";
             if (formatvalue.IndexOf("a") != -1) strP = strP + "^a-z";
             if (formatvalue.IndexOf("9") != -1) strP = strP + "^0-9";
-            if (formatvalue.IndexOf("+") != -1) strP = strP + "^+^-";
+            if (formatvalue.IndexOf("+") != -1) strP = strP + "^+^\\-";
             if (formatvalue.IndexOf("#") != -1) strP = strP + "^#$&%?!";
             if (formatvalue.IndexOf("*") != -1) strP = strP + "^*/";
             if (formatvalue.IndexOf(".") != -1) strP = strP + "^.";
