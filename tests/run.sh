@@ -34,7 +34,7 @@ mysql -e "CREATE DATABASE IF NOT EXISTS artemis; CREATE USER IF NOT EXISTS 'arte
   GRANT ALL ON artemis.* TO 'artemis'@'localhost'; GRANT ALL ON artemis.* TO 'artemis'@'127.0.0.1';" || exit 1
 maodbc=$(dpkg -L odbc-mariadb | grep '/libmaodbc.so$' | head -1)
 printf '[MySQL ODBC 3.5.1 Driver]\nDriver=%s\n' "$maodbc" > /tmp/artemis-odbcinst.ini
-odbcinst -i -d -r -f /tmp/artemis-odbcinst.ini >/dev/null 2>&1 || odbcinst -i -d -f /tmp/artemis-odbcinst.ini >/dev/null
+odbcinst -i -d -f /tmp/artemis-odbcinst.ini >/dev/null
 
 # The WinINet stand-in for FTPClass (stubs/wininet), copied beside Artemis.dll by the build.
 gcc -shared -fPIC -O2 -o stubs/wininet/libwininet.so stubs/wininet/wininet.c -lcurl || exit 1
