@@ -31,10 +31,14 @@ namespace Tests
         }
 
         [Fact]
-        public void SqliteDbcon_reconnects_and_Fu_DATALOAD_reads_one_field()
+        public void SqliteDbcon_loads_rows_reconnects_and_Fu_DATALOAD_reads_one_field()
         {
-            string file = TestDb.Make(Schema + "insert into T(id,name) values(1,'a');");
+            string file = TestDb.Make(Schema + "insert into T(id,name) values(1,'a'),(2,'b');");
             DBCLACT dbc = Open(file);
+            TableLoad t = new TableLoad();
+            Assert.True(t.Autoitem("select * from T order by id", "T", dbc));
+            Assert.Equal(2, t.Rows.Count);
+            Assert.Equal("b", t.Rows[1]["name"]);
             Assert.True(dbc.SQLiteClose());
             Assert.True(dbc.ReSQLiteDbcon());
             Assert.Equal("a", dbc.Fu_DATALOAD("select name from T where id=1", "name"));
