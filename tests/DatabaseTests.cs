@@ -170,6 +170,11 @@ namespace Tests
             AutoMidClass copy = new AutoMidClass("T", 4, dbc);
             Assert.True(copy.M_SetTableLoad(all.M_GetTableload()));
             Assert.Equal(3, copy.M_GetTableload().Get_Count());
+            TableLoad renamed = (TableLoad)all.M_GetTableload().Copy();
+            renamed.Columns[1].ColumnName = "title";
+            Assert.False(copy.M_SetTableLoad(renamed));
+            renamed.TableName = "U";
+            Assert.False(copy.M_SetTableLoad(renamed));
             copy.Clear();
             Assert.Equal(1, copy.M_GetTableload().Get_Count());
             Assert.Equal(DBNull.Value, copy.M_GetValue("name"));

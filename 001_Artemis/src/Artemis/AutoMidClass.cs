@@ -570,7 +570,7 @@ namespace Artemis
         public bool M_SetTableLoad(TableLoad table)
         {
             string SqlChar = table.DataCompare(DataApp);
-            if ((!(SqlChar == "701")) && (!(SqlChar == "702")) && (!(SqlChar == "702")))
+            if ((!(SqlChar == "701")) && (!(SqlChar == "702")) && (!(SqlChar == "703")))
             {
                 DataApp = (TableLoad)DataApp.Clone();
                 DataApp = (TableLoad)table.Copy();
