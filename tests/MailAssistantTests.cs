@@ -114,7 +114,7 @@ namespace Tests
             {
                 w.Show();
                 ListBox lb = (ListBox)w.Controls["listBox1"];
-                Assert.Equal(new object[] { "山田 太郎:yamada@example.jp", "NoName:noname@example.jp" }, new System.Collections.ArrayList(lb.Items).ToArray());
+                Assert.Equal(new[] { "山田 太郎:yamada@example.jp", "NoName:noname@example.jp" }, Lines(w));
                 lb.SelectedIndex = 1;
                 DoubleClick(w);
                 Assert.Equal("NoName:noname@example.jp", w.Address);
