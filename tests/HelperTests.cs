@@ -233,12 +233,15 @@ namespace Tests
         {
             regedit reg = new regedit("HKEY_CURRENT_USER");
             string key = "Software\\ArtemisTest" + Guid.NewGuid().ToString("N");
-            Assert.True(reg.Fu_WriteRegistry(key, new Hashtable { { "name", "taro" }, { "count", 3 } }));
+            Assert.True(reg.Fu_WriteRegistry(key, new Hashtable { { "name", "taro" }, { "count", 3 }, { "bin", new byte[] { 1, 2 } }, { "multi", new[] { "a", "b" } } }));
             Assert.True(reg.Fu_ReadRegistry(key));
             Assert.Equal("taro", reg.M_RegData["name"]);
             Assert.Equal(3, reg.M_RegData["count"]);
             TableLoad row = reg.M_RegData_DataRow;
             Assert.Equal("taro", row.Get_Value(0, "name"));
+            Assert.Equal(3, row.Get_Value(0, "count"));
+            Assert.Equal(new byte[] { 1, 2 }, row.Get_Value(0, "bin"));
+            Assert.Equal(new[] { "a", "b" }, row.Get_Value(0, "multi"));
             Assert.True(reg.Fu_DeleteRegistry(key));
             Assert.False(reg.Fu_ReadRegistry(key));
             Assert.Empty(reg.M_RegData);
@@ -250,8 +253,13 @@ namespace Tests
         {
             Function_Class fc = new Function_Class();
             Assert.Equal("", fc.CheckMode(""));
-            Assert.Equal("^.*[^A-Z^0-9^\n\r\b\t ].*$", fc.CheckMode("A9"));
+            Assert.Equal("[^A-Z0-9\n\r\b\t ]", fc.CheckMode("A9"));
             Assert.DoesNotMatch(fc.CheckMode("9+"), "-12");
+            Assert.Matches(fc.CheckMode("9"), "12a");
+            Assert.Matches(fc.CheckMode("9"), "1^2");
+            Assert.Matches(fc.CheckMode("Aa9"), "ab^");
+            Assert.Matches(fc.CheckMode("9"), "12\n3a");
+            Assert.Matches(fc.CheckMode("A9"), "AB\r\nx1");
             Assert.Equal(2.35, fc.Fu_GetDecimalValue(2.345, 2, true));
             Assert.Equal(2.34, fc.Fu_GetDecimalValue(2.349, 2, false));
 

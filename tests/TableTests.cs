@@ -53,6 +53,9 @@ namespace Tests
             Assert.Equal("3", range.Get_Value(0, "a"));
             Assert.Equal("z", range.Get_Value(1, "b"));
             Assert.False(range.Autoitem(file, Encoding.UTF8, Columns("a"), "T", 5, 0, ";"));
+            Assert.True(t.Autoitem(file, Encoding.UTF8, Columns("a", "b"), "T", 0, 1, ";"));
+            Assert.Equal(new object[] { "3", "y" }, t.Rows[t.Get_Count() - 1].ItemArray);
+            Assert.Equal(2, t.Get_Count());
 
             DbLOAD d = new DbLOAD();
             Assert.True(d.Autoitem(file, Columns("a", "b", "c"), "T", ";"));
@@ -60,6 +63,8 @@ namespace Tests
             Assert.Equal("y", d.Get_Value("T", 1, "b"));
             Assert.True(d.Autoitem(file, Encoding.UTF8, Columns("a", "b", "c"), "T", 2, 0, ";"));
             Assert.Equal("5", d.Get_Value("T", "a"));
+            Assert.True(d.Autoitem(file, Encoding.UTF8, Columns("a", "b", "c"), "T", 0, 1, ";"));
+            Assert.Equal(2, d.Get_Count("T"));
         }
 
         [Fact]
@@ -89,6 +94,9 @@ namespace Tests
             Assert.Equal(2, groups.Tables.Count);
             Assert.Equal(2, groups.Get_Count("A"));
             Assert.Equal("banana", groups.Get_Value("B", "name"));
+            TableLoad quoted = new TableLoad();
+            quoted.Autoitem(new AutoLoad { "Men's", "Men's", "婦人" }, Columns("dept"), "Q", 0, 0, ";");
+            Assert.Equal(2, quoted.Set_DataFindToDbLoad("dept").Get_Count("Men's"));
 
             Assert.Equal(17d, t.Find_Sum("qty"));
             Assert.Equal(9d, t.Find_Max(2));
@@ -157,6 +165,9 @@ namespace Tests
             Assert.True(fromStr.Set_XmlStr(sw.ToString()));
             Assert.Equal("5", fromStr.Get_Value(1, "qty"));
             Assert.False(fromStr.Set_XmlStr("<not xml"));
+            Assert.True(fromStr.Set_XmlStr(xml));
+            Assert.Equal(3, fromStr.Get_Count());
+            Assert.Equal("9", fromStr.Get_Value(2, "qty"));
 
             string json = t.Get_StrJson();
             Assert.Equal("{T:[\n{ name: 'apple',type: 'A',qty: '3' },\n{ name: 'banana',type: 'B',qty: '5' },\n{ name: 'cherry',type: 'A',qty: '9' }\n]}\n", json);
@@ -206,6 +217,8 @@ namespace Tests
             Assert.Null(v.GetIntData("abc", 10, 0, true));
             Assert.Equal(0, v.GetNumBerData("abc", 10, 0));
             Assert.Equal(2.5m, v.GetDecimalData("2.5", 10, 0, false));
+            Assert.Equal(2, v.GetIntData("2.5", 10, 0, false));
+            Assert.Equal(2, v.GetIntData(2.5, 10, 0, false));
         }
 
         [Fact]

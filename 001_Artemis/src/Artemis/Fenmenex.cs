@@ -203,7 +203,7 @@ namespace Artemis
             object data = GetNumBerData(value, maxvalue, minvalue, IsNull);
             if (data != null)
             {
-                return Convert.ToInt32(data);
+                return Convert.ToInt32(Convert.ToDecimal(data));
             }
             else
             {

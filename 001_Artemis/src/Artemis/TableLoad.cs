@@ -154,12 +154,13 @@ namespace Artemis
         }
                 
         /// <summary>
-        /// Rebuilds the schema as one string column per name in tablef, then leaves one empty row
+        /// Drops the old rows and rebuilds the schema as one string column per name in tablef, then leaves one empty row
         /// for the text loader to fill.
         /// </summary>
         public bool Autoitem(AutoLoad tablef, string tablename)
         {
             this.TableName = tablename;
+            this.Rows.Clear();
             // The index goes i - 1 + 1, so it stays at 0 and each pass removes the first column
             // until none remain.
             for (int i = 0; i <= Columns.Count - 1; i = i - 1 + 1)
@@ -266,10 +267,9 @@ namespace Artemis
                             this.Rows[lastindex][i] = DBCL.Fu_Stra(DBCL.Fu_All2String(Csvdata[index]), Vch)[i];
                         }
                     }
-                    // A new row is opened after every line except the file's last, so the table
-                    // ends without a blank trailing row when the range runs to the end of the
-                    // file.
-                    if (index != Csvdata.Count - 1)
+                    // A new row is opened after every line of the range but its last, so the
+                    // table ends without a blank trailing row.
+                    if (index != endindex)
                     {
                         this.Add();
                     }
@@ -340,7 +340,7 @@ namespace Artemis
                 string tbname = "";
                 for (int j = 0; j <= gr.Length - 1; j++)
                 {
-                    tbname = tbname + DBCL.Fu_ToSqlString(seltb.Get_Value(i, gr[j]));
+                    tbname = tbname + DBCL.Fu_All2String(seltb.Get_Value(i, gr[j]));
                     if (j != gr.Length - 1)
                     {
                         tbname = tbname + ",";
@@ -663,7 +663,6 @@ namespace Artemis
                 // Clearing the resolver stops external DTDs and entities in the XML from being
                 // fetched.
                 reader.XmlResolver = null;
-                FECNDBLOAD.ReadXmlSchema(reader);
                 FECNDBLOAD.ReadXml(reader);
                 this.M_SetTabLoad(FECNDBLOAD.Tables[0]);
                 return true;

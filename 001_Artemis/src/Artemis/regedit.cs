@@ -25,7 +25,7 @@ namespace Artemis
                 TableLoad reDT = new TableLoad();
                 foreach (DictionaryEntry dic in M_RegData)
                 {
-                    reDT.Columns.Add(dic.Key.ToString());
+                    reDT.Columns.Add(dic.Key.ToString(), dic.Value.GetType());
                 }
                 reDT.Rows.Add(reDT.NewRow());
                 foreach (DictionaryEntry dic in M_RegData)

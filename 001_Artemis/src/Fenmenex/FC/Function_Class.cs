@@ -21,20 +21,22 @@ namespace Fenmenex.FC
         {
             // An empty or null format returns "", and callers must treat "" as "no check".
             if (DBCL.Fu_All2String(formatvalue) == "") return "";
-            string strP = "^.*[";
-            if (formatvalue.IndexOf("A") != -1) strP = strP + "^A-Z";
-            if (formatvalue.IndexOf("a") != -1) strP = strP + "^a-z";
-            if (formatvalue.IndexOf("9") != -1) strP = strP + "^0-9";
-            if (formatvalue.IndexOf("+") != -1) strP = strP + "^+^\\-";
-            if (formatvalue.IndexOf("#") != -1) strP = strP + "^#$&%?!";
-            if (formatvalue.IndexOf("*") != -1) strP = strP + "^*/";
-            if (formatvalue.IndexOf(".") != -1) strP = strP + "^.";
+            // One negated class of every allowed character; a match anywhere, on any line, is a
+            // character outside the format.
+            string strP = "[^";
+            if (formatvalue.IndexOf("A") != -1) strP = strP + "A-Z";
+            if (formatvalue.IndexOf("a") != -1) strP = strP + "a-z";
+            if (formatvalue.IndexOf("9") != -1) strP = strP + "0-9";
+            if (formatvalue.IndexOf("+") != -1) strP = strP + "+\\-";
+            if (formatvalue.IndexOf("#") != -1) strP = strP + "#$&%?!";
+            if (formatvalue.IndexOf("*") != -1) strP = strP + "*/";
+            if (formatvalue.IndexOf(".") != -1) strP = strP + ".";
 
             // Line breaks, tabs, backspace and space are always added to the allowed set, whatever
             // the format letters are.
-            strP = strP + "^\n\r\b\t" + Convert.ToChar(" ");
+            strP = strP + "\n\r\b\t" + Convert.ToChar(" ");
 
-            strP = strP + "].*$";
+            strP = strP + "]";
 
             return strP;
 
