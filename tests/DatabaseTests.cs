@@ -64,6 +64,10 @@ namespace Tests
             Assert.True(plain.SqliteDbcon(file));
             Assert.Equal(-1, plain.Fu_DATALOAD("select count(*) as n from T", "n"));
             plain.SQLiteClose();
+            DBCLACT wrong = new DBCLACT();
+            Assert.True(wrong.SqliteDbcon(file, "wrong password"));
+            Assert.False(wrong.SQLCOM("insert into T(id,name) values(2,'b')"));
+            wrong.SQLiteClose();
         }
 
         [Fact]

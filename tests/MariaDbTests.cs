@@ -90,7 +90,18 @@ namespace Tests
             Assert.True(dbc.SQLCOMByOpenData("insert into M3(id,name) values(3,'c')"));
             Assert.False(dbc.SQLCOMByOpenData("insert into M3(id,name) values(1,'dup')"));
             Assert.Equal(2L, Count(dbc, "M3"));
+
+            byte[] other = { 9, 8 };
+            Assert.True(dbc.SQLCOM(new AutoLoad { "update M3 set pic=? where id=2", "update M3 set pic=? where id=1" }, true, new AutoLoad { other, other }));
+            Assert.Equal(other, (byte[])dbc.Fu_DATALOAD("select pic from M3 where id=1", "pic"));
+            Assert.True(dbc.Fu_OpenDataRun());
+            Assert.True(dbc.SQLCOMByOpenData("insert into M3(id,name,pic) values(3,'c',?)", blob));
+            Assert.True(dbc.SQLCOMByOpenData("insert into M3(id,name,pic) values(4,'d',?)", other));
+            Assert.True(dbc.Fu_CommitData());
+            Assert.Equal(blob, (byte[])dbc.Fu_DATALOAD("select pic from M3 where id=3", "pic"));
             dbc.OdbcClose();
+            Assert.False(dbc.Fu_LockData("insert into M3(id,name) values(5,'e')"));
+            Assert.False(dbc.Fu_OpenDataRun());
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace Tests
 {
     /// <summary>
     /// Jobs 16, 18, 19 and 21 on loopback: the FTP server, the TalkBox stand-in (reached through
-    /// http_proxy) and xsp4 are started by tests/run.sh; the RSS feed is served here.
+    /// http_proxy) and the ASP.NET page are started by tests/run.sh; the RSS feed is served here.
     /// </summary>
     [Collection("Database")]
     public class NetworkTests
@@ -39,6 +39,7 @@ namespace Tests
             Assert.False(FTPClass.Fu_GetFile(dir + "/f.bin", down + "2"));
             Assert.True(FTPClass.Fu_DeleteDirectory(dir));
             Assert.True(FTPClass.Fu_CloseFtp());
+            Assert.False(FTPClass.Fu_PutFile(up, "closed.bin"));
         }
 
         const string Feed = "<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>t</title>" +
@@ -61,6 +62,7 @@ namespace Tests
                         HttpListenerContext c = listener.GetContext();
                         byte[] body = Encoding.UTF8.GetBytes(Feed);
                         c.Response.ContentType = "application/rss+xml";
+                        c.Response.ContentLength64 = body.Length;
                         c.Response.OutputStream.Write(body, 0, body.Length);
                         c.Response.Close();
                     }
@@ -93,6 +95,8 @@ namespace Tests
                 threaded.StartReadRss(url);
                 Assert.True(done.WaitOne(20000));
                 Assert.Equal("First", threaded.RetTable.Get_Value(0, "title"));
+                for (int i = 0; i < 3; i++)
+                    Assert.Equal(2, rss.GetTableload(url).Get_Count());
             }
             GetRss bad = new GetRss();
             Assert.Null(bad.GetTableload("http://127.0.0.1:1/none.xml"));
@@ -103,6 +107,7 @@ namespace Tests
         {
             TalkBox box = new TalkBox();
             Assert.Equal("[jp] hello\r\n", box.GetBaidutranslate("hello", "", "jp"));
+            Assert.Equal("[en] 1+1 & 桜が満開です\r\n", box.GetBaidutranslate("1+1 & 桜が満開です", "ja", "en"));
 
             TalkBox threaded = new TalkBox();
             ManualResetEvent done = new ManualResetEvent(false);

@@ -33,7 +33,7 @@ mysql -e "CREATE DATABASE IF NOT EXISTS artemis; CREATE USER IF NOT EXISTS 'arte
   CREATE USER IF NOT EXISTS 'artemis'@'127.0.0.1' IDENTIFIED BY 'artemis';
   GRANT ALL ON artemis.* TO 'artemis'@'localhost'; GRANT ALL ON artemis.* TO 'artemis'@'127.0.0.1';" || exit 1
 maodbc=$(dpkg -L odbc-mariadb | grep '/libmaodbc.so$' | head -1)
-printf '[MySQL ODBC 3.5.1 Driver]\nDriver=%s\n' "$maodbc" > /tmp/artemis-odbcinst.ini
+printf '[MySQL ODBC 3.5.1 Driver]\nDriver=%s\nThreading=2\n' "$maodbc" > /tmp/artemis-odbcinst.ini
 odbcinst -i -d -f /tmp/artemis-odbcinst.ini >/dev/null
 
 # The WinINet stand-in for FTPClass (stubs/wininet), copied beside Artemis.dll by the build.
@@ -51,7 +51,7 @@ pids="$pids $!"
 # ASP.NET on 127.0.0.1:18081 for AXPC.WebMsgBox, with the tests' own page: Debian's xsp4 dies on
 # Mono 6.8 (Mono.Security has no Protocol.Tls), so the FastCGI server of the same xsp package runs
 # the page behind nginx.
-mkdir -p tests/web/bin && cp 001_Artemis/src/Artemis/bin/Debug/net48/Artemis.dll tests/web/bin/
+mkdir -p tests/web/bin && cp -r 001_Artemis/src/Artemis/bin/Debug/net48/. tests/web/bin/
 web=$(mktemp -d)
 fastcgi-mono-server4 --socket=tcp:127.0.0.1:18082 --applications=/:"$root/tests/web" >/dev/null 2>&1 &
 pids="$pids $!"

@@ -4,8 +4,9 @@
 A plain HTTP proxy on loopback: TalkBox's web requests reach it through the http_proxy setting,
 so its URLs stay as they are. It answers
   - the translation API (path .../translate, parameters q, from, to): JSON whose trans_result
-    holds a "dst" for the text q, sent in GB2312 as TalkBox reads it. There is no translation
-    engine here: dst is q marked with the target language, "[to] q";
+    holds a "dst" for the text q, in ASCII with \\u escapes, which TalkBox's GB2312 reader
+    and JSON parser read back whole. There is no translation engine here: dst is q marked with
+    the target language, "[to] q";
   - the speech API (path .../translate_tts, parameters q, tl): a real WAV of q made by Debian's
     espeak-ng in voice tl (the default voice when espeak-ng has none of that name).
 Any other request gets 404.
@@ -22,7 +23,7 @@ from urllib.parse import parse_qs, urlsplit
 def speak(text, voice):
     with tempfile.NamedTemporaryFile(suffix=".wav") as wav:
         for args in (["-v", voice], []):
-            if subprocess.run(["espeak-ng"] + args + ["-w", wav.name, text],
+            if subprocess.run(["espeak-ng"] + args + ["-w", wav.name, "--", text],
                               capture_output=True).returncode == 0:
                 return open(wav.name, "rb").read()
     raise RuntimeError("espeak-ng failed")
@@ -38,7 +39,7 @@ class Handler(BaseHTTPRequestHandler):
         elif url.path.endswith("/translate"):
             answer = {"from": query.get("from", "auto"), "to": query.get("to", "auto"),
                       "trans_result": [{"src": text, "dst": "[%s] %s" % (query.get("to", "auto"), text)}]}
-            body, kind = json.dumps(answer, ensure_ascii=False).encode("gb2312", "replace"), "application/json"
+            body, kind = json.dumps(answer).encode("ascii"), "application/json"
         else:
             self.send_error(404)
             return

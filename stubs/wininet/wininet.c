@@ -12,10 +12,37 @@
 #include <string.h>
 #include <unistd.h>
 
-typedef struct {
+/* A session (host NULL) or a connection made in the session parent. */
+typedef struct connection {
+    struct connection *next, *parent;
     char *host, *user, *pass;
     unsigned port;
 } connection;
+
+/* The open handles. As in WinINet, a closed handle (and a connection of a closed session) is
+   gone, and a later call on it fails. */
+static connection *handles;
+
+static void *open_handle(connection *h)
+{
+    h->next = handles;
+    handles = h;
+    return h;
+}
+
+static connection *find(void *h)
+{
+    for (connection *c = handles; c; c = c->next)
+        if (c == h) return c;
+    return NULL;
+}
+
+/* The connection behind an open connection handle, NULL for anything else. */
+static connection *connection_of(void *h)
+{
+    connection *c = find(h);
+    return c && c->host ? c : NULL;
+}
 
 static char *dup_or_empty(const char *s) { return strdup(s ? s : ""); }
 
@@ -61,8 +88,9 @@ static int finish(CURL *curl)
 }
 
 /* One FTP command such as "DELE name", sent after login. */
-static int command(connection *c, const char *verb, const char *arg)
+static int command(void *conn, const char *verb, const char *arg)
 {
+    connection *c = connection_of(conn);
     if (!c) return 0;
     CURL *curl = start(c, NULL);
     if (!curl) return 0;
@@ -81,15 +109,17 @@ static int command(connection *c, const char *verb, const char *arg)
 void *InternetOpen(const char *agent, int access, const char *proxy, const char *bypass, int flags)
 {
     curl_global_init(CURL_GLOBAL_DEFAULT);
-    return calloc(1, 1);
+    return open_handle(calloc(1, sizeof(connection)));
 }
 
 /* Logs in once to check the server and the credentials: NULL when that fails. */
 void *InternetConnect(void *session, const char *server, unsigned port, const char *user,
                       const char *password, unsigned service, unsigned flags, unsigned context)
 {
-    if (!session || !server) return NULL;
+    connection *s = find(session);
+    if (!s || s->host || !server) return NULL;
     connection *c = calloc(1, sizeof(connection));
+    c->parent = session;
     c->host = dup_or_empty(server);
     c->user = dup_or_empty(user);
     c->pass = dup_or_empty(password);
@@ -100,19 +130,20 @@ void *InternetConnect(void *session, const char *server, unsigned port, const ch
         free(c->host); free(c->user); free(c->pass); free(c);
         return NULL;
     }
-    return c;
+    return open_handle(c);
 }
 
 int FtpGetFile(void *conn, const char *remote, const char *local, int failIfExists,
                int attributes, int flags, int context)
 {
-    if (!conn) return 0;
+    connection *c = connection_of(conn);
+    if (!c) return 0;
     if (failIfExists && access(local, F_OK) == 0) return 0;
     char *part = malloc(strlen(local) + 6);
     sprintf(part, "%s.part", local);
     FILE *f = fopen(part, "wb");
     if (!f) { free(part); return 0; }
-    CURL *curl = start(conn, remote);
+    CURL *curl = start(c, remote);
     curl_easy_setopt(curl, CURLOPT_WRITEDATA, f);
     curl_easy_setopt(curl, CURLOPT_TRANSFERTEXT, (flags & 3) == 1 ? 1L : 0L);
     int ok = finish(curl);
@@ -125,13 +156,14 @@ int FtpGetFile(void *conn, const char *remote, const char *local, int failIfExis
 
 int FtpPutFile(void *conn, const char *local, const char *remote, int flags, int context)
 {
-    if (!conn) return 0;
+    connection *c = connection_of(conn);
+    if (!c) return 0;
     FILE *f = fopen(local, "rb");
     if (!f) return 0;
     fseek(f, 0, SEEK_END);
     long size = ftell(f);
     fseek(f, 0, SEEK_SET);
-    CURL *curl = start(conn, remote);
+    CURL *curl = start(c, remote);
     curl_easy_setopt(curl, CURLOPT_UPLOAD, 1L);
     curl_easy_setopt(curl, CURLOPT_READDATA, f);
     curl_easy_setopt(curl, CURLOPT_INFILESIZE_LARGE, (curl_off_t)size);
@@ -147,9 +179,19 @@ int FtpCreateDirectory(void *conn, const char *path) { return command(conn, "MKD
 
 int FtpRemoveDirectory(void *conn, const char *path) { return command(conn, "RMD", path); }
 
+/* Frees the handle and, for a session, the connections made in it. */
 int InternetCloseHandle(void *handle)
 {
-    /* Handles are small allocations that stay valid until the process ends, since FTPClass
-       keeps using its static handles after closing them. */
-    return handle != NULL;
+    int found = 0;
+    for (connection **p = &handles; *p;) {
+        connection *c = *p;
+        if (c == handle || (handle && c->parent == handle)) {
+            found |= c == handle;
+            *p = c->next;
+            free(c->host); free(c->user); free(c->pass); free(c);
+        } else {
+            p = &c->next;
+        }
+    }
+    return found;
 }

@@ -588,7 +588,7 @@ namespace Artemis
                     }
                     catch (Exception ex)
                     {
-                        OracleCmdTransaction.Transaction.Rollback();
+                        if (OracleCmdTransaction.Transaction != null) OracleCmdTransaction.Transaction.Rollback();
                         DBCL.ErrorList.Add(ex.Message);
                         DBCL.FU_MsgShow(ex.Message);
                         return (false);
@@ -606,7 +606,7 @@ namespace Artemis
                     }
                     catch (Exception ex)
                     {
-                        SQLiteCmdTransaction.Transaction.Rollback();
+                        if (SQLiteCmdTransaction.Transaction != null) SQLiteCmdTransaction.Transaction.Rollback();
                         DBCL.ErrorList.Add(ex.Message);
                         DBCL.FU_MsgShow(ex.Message);
                         return (false);
@@ -623,7 +623,7 @@ namespace Artemis
                     }
                     catch (Exception ex)
                     {
-                        DbCmdTransaction.Transaction.Rollback();
+                        if (DbCmdTransaction.Transaction != null) DbCmdTransaction.Transaction.Rollback();
                         DBCL.ErrorList.Add(ex.Message);
                         DBCL.FU_MsgShow(ex.Message);
                         return (false);
@@ -641,7 +641,7 @@ namespace Artemis
                 }
                 catch (Exception ex)
                 {
-                    OdbcCmdTransaction.Transaction.Rollback();
+                    if (OdbcCmdTransaction.Transaction != null) OdbcCmdTransaction.Transaction.Rollback();
                     DBCL.ErrorList.Add(ex.Message);
                     DBCL.FU_MsgShow(ex.Message);
                     return (false);
@@ -669,7 +669,7 @@ namespace Artemis
                     }
                     catch (Exception ex)
                     {
-                        OracleCmdTransaction.Transaction.Rollback();
+                        if (OracleCmdTransaction.Transaction != null) OracleCmdTransaction.Transaction.Rollback();
                         DBCL.ErrorList.Add(ex.Message);
                         DBCL.FU_MsgShow(ex.Message);
                         return (false);
@@ -685,7 +685,7 @@ namespace Artemis
                     }
                     catch (Exception ex)
                     {
-                        SQLiteCmdTransaction.Transaction.Rollback();
+                        if (SQLiteCmdTransaction.Transaction != null) SQLiteCmdTransaction.Transaction.Rollback();
                         DBCL.ErrorList.Add(ex.Message);
                         DBCL.FU_MsgShow(ex.Message);
                         return (false);
@@ -700,7 +700,7 @@ namespace Artemis
                     }
                     catch (Exception ex)
                     {
-                        DbCmdTransaction.Transaction.Rollback();
+                        if (DbCmdTransaction.Transaction != null) DbCmdTransaction.Transaction.Rollback();
                         DBCL.ErrorList.Add(ex.Message);
                         DBCL.FU_MsgShow(ex.Message);
                         return (false);
@@ -716,7 +716,7 @@ namespace Artemis
                 }
                 catch (Exception ex)
                 {
-                    OdbcCmdTransaction.Transaction.Rollback();
+                    if (OdbcCmdTransaction.Transaction != null) OdbcCmdTransaction.Transaction.Rollback();
                     DBCL.ErrorList.Add(ex.Message);
                     DBCL.FU_MsgShow(ex.Message);
                     return (false);
@@ -828,7 +828,7 @@ namespace Artemis
                     }
                     catch (Exception ex)
                     {
-                        DbCmOracletrans.Transaction.Rollback();
+                        if (DbCmOracletrans.Transaction != null) DbCmOracletrans.Transaction.Rollback();
                         DBCL.FU_MsgShow(ex.Message);
                         return (false);
                     }
@@ -857,7 +857,7 @@ namespace Artemis
                     }
                     catch (Exception ex)
                     {
-                        DbCmSQLiteTrans.Transaction.Rollback();
+                        if (DbCmSQLiteTrans.Transaction != null) DbCmSQLiteTrans.Transaction.Rollback();
                         DBCL.FU_MsgShow(ex.Message);
                         return (false);
                     }
@@ -885,7 +885,7 @@ namespace Artemis
                     }
                     catch (Exception ex)
                     {
-                        DbCmOldDbtrans.Transaction.Rollback();
+                        if (DbCmOldDbtrans.Transaction != null) DbCmOldDbtrans.Transaction.Rollback();
                         DBCL.FU_MsgShow(ex.Message);
                         return (false);
                     }
@@ -903,6 +903,7 @@ namespace Artemis
                     for (int i = 0; i <= comtext.Count - 1; i++)
                     {
                         DbCmdtrans.CommandText = DBCL.Fu_All2String(comtext[i]);
+                        DbCmdtrans.Parameters.Clear();
 
                         if (imagemode == true && comtext.Count==imagex.Count)
                             DbCmdtrans.Parameters.AddWithValue("?", SqlDbType.Image).Value = imagex[i]; 
@@ -914,7 +915,7 @@ namespace Artemis
                 }
                 catch (Exception ex)
                 {
-                    DbCmdtrans.Transaction.Rollback();
+                    if (DbCmdtrans.Transaction != null) DbCmdtrans.Transaction.Rollback();
                     DBCL.FU_MsgShow(ex.Message);
                     return (false);
                 }
@@ -1054,6 +1055,7 @@ namespace Artemis
                     for (int i = 0; i <= comtext.Count - 1; i++)
                     {
                         OdbcCmdTransaction.CommandText = DBCL.Fu_All2String(comtext[i]);
+                        OdbcCmdTransaction.Parameters.Clear();
 
                         if (imagemode == true && comtext.Count == imagex.Count) 
                             OdbcCmdTransaction.Parameters.AddWithValue("?", SqlDbType.Image).Value = imagex[i]; 

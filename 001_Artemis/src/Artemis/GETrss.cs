@@ -55,6 +55,7 @@ namespace Artemis
                 XmlReader reader = XmlReader.Create(res.GetResponseStream());
                 XmlDocument doc = new XmlDocument();
                 doc.Load(reader);
+                res.Close();
                 int indexn = 0;
                 RetTable.Columns.Add("Index", indexn.GetType());
                 RetTable.Columns.Add("title");

@@ -71,7 +71,7 @@ namespace Artemis
                 Tolen = "auto";
             }
 
-            sendUrl = sendUrl + "&q=" + sousestr + "&from=" + fromLen + "&to=" + Tolen;
+            sendUrl = sendUrl + "&q=" + System.Web.HttpUtility.UrlEncode(sousestr, System.Text.Encoding.GetEncoding("utf-8")) + "&from=" + fromLen + "&to=" + Tolen;
             string strResult = "";
             try
             {
