@@ -136,6 +136,9 @@ namespace Tests
             UserSet_Class u2 = new UserSet_Class { cID = 7 };
             Assert.True(u2.M_CodeSelect(D));
             Assert.Equal("smtp.example.jp", u2.sSMTP);
+            Assert.Null(u2.sPassWord);
+            Assert.Null(new UserSet_Class().cID);
+            Assert.Null(new Type_Class().cTYPEID);
 
             Type_Class t = new Type_Class { cTYPEID = 3, sTypeName = "仕事" };
             Assert.Equal(0, t.M_RunInsertOrUpDate(D));
@@ -148,6 +151,10 @@ namespace Tests
             Mail_Class m2 = new Mail_Class { cTYPEID = 3 };
             Assert.True(m2.M_DataSelect(D));
             Assert.Equal("見積", m2.sTitle);
+            Mail_Class untyped = new Mail_Class { cMail = "m3" };
+            Assert.Equal(0, untyped.M_RunInsertOrUpDate(D));
+            Assert.True(untyped.M_CodeSelect(D));
+            Assert.Null(untyped.cTYPEID);
 
             Greetings_Class g = new Greetings_Class { cGreetings = "3", sGreetings = "拝啓" };
             Assert.Equal(0, g.M_RunInsertOrUpDate(D));

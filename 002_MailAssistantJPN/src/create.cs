@@ -42,25 +42,24 @@ this.Index = 0;
 }
 
   public System.Nullable<System.Int32> cID { 
-			// The cast to a plain Int32 throws when the column holds no value, even though the
-			// property type is nullable.
-			get{ return (System.Int32)((System.Nullable<System.Int32>)this.M_GetValue("cID")); }
+			// A missing value (DBNull) comes back as null, as the nullable property type allows.
+			get{ return this.M_GetValue("cID") as System.Nullable<System.Int32>; }
 			set{ this.M_SetValue("cID",value); }
 		}
 public System.String sUser { 
-			get{ return (System.String)((System.String)this.M_GetValue("sUser")); }
+			get{ return this.M_GetValue("sUser") as System.String; }
 			set{ this.M_SetValue("sUser",value); }
 		}
 public System.String sPassWord { 
-			get{ return (System.String)((System.String)this.M_GetValue("sPassWord")); }
+			get{ return this.M_GetValue("sPassWord") as System.String; }
 			set{ this.M_SetValue("sPassWord",value); }
 		}
 public System.String sMaiLAddr { 
-			get{ return (System.String)((System.String)this.M_GetValue("sMaiLAddr")); }
+			get{ return this.M_GetValue("sMaiLAddr") as System.String; }
 			set{ this.M_SetValue("sMaiLAddr",value); }
 		}
 public System.String sSMTP { 
-			get{ return (System.String)((System.String)this.M_GetValue("sSMTP")); }
+			get{ return this.M_GetValue("sSMTP") as System.String; }
 			set{ this.M_SetValue("sSMTP",value); }
 		}
   
@@ -95,15 +94,15 @@ this.Index = 0;
 }
 
   public System.String cLastword { 
-			get{ return (System.String)((System.String)this.M_GetValue("cLastword")); }
+			get{ return this.M_GetValue("cLastword") as System.String; }
 			set{ this.M_SetValue("cLastword",value); }
 		}
 public System.String sLastword { 
-			get{ return (System.String)((System.String)this.M_GetValue("sLastword")); }
+			get{ return this.M_GetValue("sLastword") as System.String; }
 			set{ this.M_SetValue("sLastword",value); }
 		}
 public System.String sLastwordSub { 
-			get{ return (System.String)((System.String)this.M_GetValue("sLastwordSub")); }
+			get{ return this.M_GetValue("sLastwordSub") as System.String; }
 			set{ this.M_SetValue("sLastwordSub",value); }
 		}
   
@@ -138,15 +137,15 @@ this.Index = 0;
 }
 
   public System.String cToName { 
-			get{ return (System.String)((System.String)this.M_GetValue("cToName")); }
+			get{ return this.M_GetValue("cToName") as System.String; }
 			set{ this.M_SetValue("cToName",value); }
 		}
 public System.String sToName { 
-			get{ return (System.String)((System.String)this.M_GetValue("sToName")); }
+			get{ return this.M_GetValue("sToName") as System.String; }
 			set{ this.M_SetValue("sToName",value); }
 		}
 public System.String sToNameSub { 
-			get{ return (System.String)((System.String)this.M_GetValue("sToNameSub")); }
+			get{ return this.M_GetValue("sToNameSub") as System.String; }
 			set{ this.M_SetValue("sToNameSub",value); }
 		}
   
@@ -181,15 +180,15 @@ this.Index = 0;
 }
 
   public System.String cGreetings { 
-			get{ return (System.String)((System.String)this.M_GetValue("cGreetings")); }
+			get{ return this.M_GetValue("cGreetings") as System.String; }
 			set{ this.M_SetValue("cGreetings",value); }
 		}
 public System.String sGreetings { 
-			get{ return (System.String)((System.String)this.M_GetValue("sGreetings")); }
+			get{ return this.M_GetValue("sGreetings") as System.String; }
 			set{ this.M_SetValue("sGreetings",value); }
 		}
 public System.String sGreetingsSub { 
-			get{ return (System.String)((System.String)this.M_GetValue("sGreetingsSub")); }
+			get{ return this.M_GetValue("sGreetingsSub") as System.String; }
 			set{ this.M_SetValue("sGreetingsSub",value); }
 		}
   
@@ -223,12 +222,12 @@ this.Index = 0;
 }
 
   public System.Nullable<System.Int32> cTYPEID { 
-			// Like cID, this getter throws when the value is missing.
-			get{ return (System.Int32)((System.Nullable<System.Int32>)this.M_GetValue("cTYPEID")); }
+			// Like cID, a missing value comes back as null.
+			get{ return this.M_GetValue("cTYPEID") as System.Nullable<System.Int32>; }
 			set{ this.M_SetValue("cTYPEID",value); }
 		}
 public System.String sTypeName { 
-			get{ return (System.String)((System.String)this.M_GetValue("sTypeName")); }
+			get{ return this.M_GetValue("sTypeName") as System.String; }
 			set{ this.M_SetValue("sTypeName",value); }
 		}
   

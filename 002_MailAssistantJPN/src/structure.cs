@@ -49,64 +49,64 @@ this.Index = 0;
 }
 
   public System.String cMail { 
-			get{ return (System.String)((System.String)this.M_GetValue("cMail")); }
+			get{ return this.M_GetValue("cMail") as System.String; }
 			set{ this.M_SetValue("cMail",value); }
 		}
 public System.String sMail { 
-			get{ return (System.String)((System.String)this.M_GetValue("sMail")); }
+			get{ return this.M_GetValue("sMail") as System.String; }
 			set{ this.M_SetValue("sMail",value); }
 		}
 public System.String sTitle { 
-			get{ return (System.String)((System.String)this.M_GetValue("sTitle")); }
+			get{ return this.M_GetValue("sTitle") as System.String; }
 			set{ this.M_SetValue("sTitle",value); }
 		}
 public System.String sToName { 
-			get{ return (System.String)((System.String)this.M_GetValue("sToName")); }
+			get{ return this.M_GetValue("sToName") as System.String; }
 			set{ this.M_SetValue("sToName",value); }
 		}
 public System.String sGreetings { 
-			get{ return (System.String)((System.String)this.M_GetValue("sGreetings")); }
+			get{ return this.M_GetValue("sGreetings") as System.String; }
 			set{ this.M_SetValue("sGreetings",value); }
 		}
 public System.String sText { 
-			get{ return (System.String)((System.String)this.M_GetValue("sText")); }
+			get{ return this.M_GetValue("sText") as System.String; }
 			set{ this.M_SetValue("sText",value); }
 		}
 public System.String sLastword { 
-			get{ return (System.String)((System.String)this.M_GetValue("sLastword")); }
+			get{ return this.M_GetValue("sLastword") as System.String; }
 			set{ this.M_SetValue("sLastword",value); }
 		}
 public System.String sAdds1 { 
-			get{ return (System.String)((System.String)this.M_GetValue("sAdds1")); }
+			get{ return this.M_GetValue("sAdds1") as System.String; }
 			set{ this.M_SetValue("sAdds1",value); }
 		}
 public System.String sAdds2 { 
-			get{ return (System.String)((System.String)this.M_GetValue("sAdds2")); }
+			get{ return this.M_GetValue("sAdds2") as System.String; }
 			set{ this.M_SetValue("sAdds2",value); }
 		}
 public System.String sAdds3 { 
-			get{ return (System.String)((System.String)this.M_GetValue("sAdds3")); }
+			get{ return this.M_GetValue("sAdds3") as System.String; }
 			set{ this.M_SetValue("sAdds3",value); }
 		}
 public System.String sAdds4 { 
-			get{ return (System.String)((System.String)this.M_GetValue("sAdds4")); }
+			get{ return this.M_GetValue("sAdds4") as System.String; }
 			set{ this.M_SetValue("sAdds4",value); }
 		}
 public System.String sAdds5 { 
-			get{ return (System.String)((System.String)this.M_GetValue("sAdds5")); }
+			get{ return this.M_GetValue("sAdds5") as System.String; }
 			set{ this.M_SetValue("sAdds5",value); }
 		}
 public System.Nullable<System.Int32> cTYPEID { 
-			// The getter throws when cTYPEID is empty, because of the cast to Int32.
-			get{ return (System.Int32)((System.Nullable<System.Int32>)this.M_GetValue("cTYPEID")); }
+			// An empty cTYPEID comes back as null.
+			get{ return this.M_GetValue("cTYPEID") as System.Nullable<System.Int32>; }
 			set{ this.M_SetValue("cTYPEID",value); }
 		}
 public System.String sAiText1 { 
-			get{ return (System.String)((System.String)this.M_GetValue("sAiText1")); }
+			get{ return this.M_GetValue("sAiText1") as System.String; }
 			set{ this.M_SetValue("sAiText1",value); }
 		}
 public System.String sAiText2 { 
-			get{ return (System.String)((System.String)this.M_GetValue("sAiText2")); }
+			get{ return this.M_GetValue("sAiText2") as System.String; }
 			set{ this.M_SetValue("sAiText2",value); }
 		}
   
@@ -149,27 +149,27 @@ this.Index = 0;
 }
 
   public System.String ID { 
-			get{ return (System.String)((System.String)this.M_GetValue("ID")); }
+			get{ return this.M_GetValue("ID") as System.String; }
 			set{ this.M_SetValue("ID",value); }
 		}
 public System.String CHAW { 
-			get{ return (System.String)((System.String)this.M_GetValue("CHAW")); }
+			get{ return this.M_GetValue("CHAW") as System.String; }
 			set{ this.M_SetValue("CHAW",value); }
 		}
 public System.String JPNW { 
-			get{ return (System.String)((System.String)this.M_GetValue("JPNW")); }
+			get{ return this.M_GetValue("JPNW") as System.String; }
 			set{ this.M_SetValue("JPNW",value); }
 		}
 public System.String ENGW { 
-			get{ return (System.String)((System.String)this.M_GetValue("ENGW")); }
+			get{ return this.M_GetValue("ENGW") as System.String; }
 			set{ this.M_SetValue("ENGW",value); }
 		}
 public System.String KORW { 
-			get{ return (System.String)((System.String)this.M_GetValue("KORW")); }
+			get{ return this.M_GetValue("KORW") as System.String; }
 			set{ this.M_SetValue("KORW",value); }
 		}
 public System.String COMW { 
-			get{ return (System.String)((System.String)this.M_GetValue("COMW")); }
+			get{ return this.M_GetValue("COMW") as System.String; }
 			set{ this.M_SetValue("COMW",value); }
 		}
   
