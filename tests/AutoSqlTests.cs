@@ -81,6 +81,12 @@ namespace Tests
             a.M_WhereFelidList.RemoveAt(2);
             a.M_WhereValueList.RemoveAt(2);
             Assert.Equal(" And (a Like '%x%' Or b Like '%x%')", a.M_ObWhrere());
+            Assert.Equal("", new AutoSql { M_TableName = "T" }.M_ObWhrere());
+
+            AutoSql blob = new AutoSql { M_Mode = 4, M_TableName = "T" };
+            blob.M_WhereFelidList.AddRange(new object[] { "pic", "a" });
+            blob.M_WhereValueList.AddRange(new object[] { new byte[] { 1, 2 }, "x" });
+            Assert.Equal("Delete From T Where '1'='1'  And pic=? And a='x'", blob.M_DeleteSqlDoc());
         }
 
         [Fact]

@@ -135,7 +135,8 @@ namespace Tests
         [Fact]
         public void AutoMidClass_on_SQLite_inserts_updates_selects_and_deletes()
         {
-            string file = TestDb.Make(Schema + "insert into T(id,name,note,qty) values(1,'apple','red',3),(2,'banana','yellow',5),(3,'cherry','dark red',9);");
+            string file = TestDb.Make(Schema + "insert into T(id,name,note,qty) values(1,'apple','red',3),(2,'banana','yellow',5),(3,'cherry','dark red',9);" +
+                "create table N(name text); insert into N values('a');");
             DBCLACT dbc = Open(file);
             AutoMidClass row = new AutoMidClass("T", 4, dbc);
             row.M_SetValue("id", 4);
@@ -182,6 +183,19 @@ namespace Tests
             copy.Clear();
             Assert.Equal(1, copy.M_GetTableload().Get_Count());
             Assert.Equal(DBNull.Value, copy.M_GetValue("name"));
+
+            all.Index = 1;
+            all.M_SetValue("name", "changed");
+            Assert.True(all.M_CodeSelect(dbc));
+            Assert.Equal("banana", all.M_GetValue("name"));
+            all.Clear();
+            Assert.True(all.M_SetValue("name", "new"));
+            Assert.Equal("new", all.M_GetValue("name"));
+
+            AutoMidClass noKey = new AutoMidClass("N", 4, dbc);
+            noKey.M_SetValue("name", "b");
+            Assert.Equal(0, noKey.M_RunInsertOrUpDate(dbc));
+            Assert.Equal(2L, Convert.ToInt64(dbc.Fu_DATALOAD("select count(*) as n from N", "n")));
             dbc.SQLiteClose();
         }
 

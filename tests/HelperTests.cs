@@ -75,6 +75,8 @@ namespace Tests
             Assert.True(DBCL.Fu_IsRight("*/", "*"));
             Assert.False(DBCL.Fu_IsRight("1.5", "9"));
             Assert.True(DBCL.Fu_IsRight("1.5", "9."));
+            Assert.False(DBCL.Fu_IsRight("1^2", "9"));
+            Assert.False(DBCL.Fu_IsRight("12\n3a", "9"));
             Assert.True(DBCL.Fu_IsRight("anything", ""));
 
             Assert.True(DBCL.Fu_IsM("1,000"));
@@ -262,6 +264,8 @@ namespace Tests
             Assert.Matches(fc.CheckMode("A9"), "AB\r\nx1");
             Assert.Equal(2.35, fc.Fu_GetDecimalValue(2.345, 2, true));
             Assert.Equal(2.34, fc.Fu_GetDecimalValue(2.349, 2, false));
+            Assert.Equal(0.000012, fc.Fu_GetDecimalValue(0.0000123, 6, true));
+            Assert.Equal(1.5, fc.Fu_GetDecimalValue(1.5, 15, false));
 
             string file = TestDb.Make("create table T(id integer primary key);");
             DBCL.MainDBCL = new DBCLACT();

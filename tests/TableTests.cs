@@ -95,8 +95,11 @@ namespace Tests
             Assert.Equal(2, groups.Get_Count("A"));
             Assert.Equal("banana", groups.Get_Value("B", "name"));
             TableLoad quoted = new TableLoad();
-            quoted.Autoitem(new AutoLoad { "Men's", "Men's", "婦人" }, Columns("dept"), "Q", 0, 0, ";");
-            Assert.Equal(2, quoted.Set_DataFindToDbLoad("dept").Get_Count("Men's"));
+            quoted.Autoitem(new AutoLoad { "Men's", "Men's", "婦人", "1,2", "1,2", "50%" }, Columns("dept"), "Q", 0, 0, ";");
+            DbLOAD depts = quoted.Set_DataFindToDbLoad("dept");
+            Assert.Equal(2, depts.Get_Count("Men's"));
+            Assert.Equal(2, depts.Get_Count("1,2"));
+            Assert.Equal(1, depts.Get_Count("50%"));
 
             Assert.Equal(17d, t.Find_Sum("qty"));
             Assert.Equal(9d, t.Find_Max(2));
@@ -208,6 +211,16 @@ namespace Tests
             Assert.Equal("02.01.2020", dt.Rows[0]["d_View"]);
             Assert.Equal("1235", dt.Rows[0]["n_View"]);
             Assert.Equal(DBNull.Value, dt.Rows[0]["flag_View"]);
+            DataTable codes = new DataTable();
+            codes.Columns.Add("flag", typeof(int));
+            codes.Rows.Add(1);
+            v.AddTableViewFun(codes, "flag", "1:On,0:Off");
+            Assert.Equal("On", codes.Rows[0]["flag_View"]);
+            TableLoad tcodes = new TableLoad();
+            tcodes.Columns.Add("flag", typeof(int));
+            tcodes.Rows.Add(0);
+            tcodes.AddTableViewFun("flag", "1:Yes,0:No");
+            Assert.Equal("No", tcodes.Get_Value(0, "flag_View"));
 
             Assert.Equal("2020/01/02", v.GetDateTimeString("2020-01-02", ""));
             Assert.Equal("", v.GetDateTimeString("not a date", ""));

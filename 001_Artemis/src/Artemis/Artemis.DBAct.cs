@@ -813,6 +813,7 @@ namespace Artemis
                         for (int i = 0; i <= comtext.Count - 1; i++)
                         {
                             DbCmOracletrans.CommandText = DBCL.Fu_All2String(comtext[i]);
+                            DbCmOracletrans.Parameters.Clear();
 
                             // The image value at the same index is bound only when both lists have
                             // the same length. If the lengths differ, the statements run without a
@@ -846,6 +847,7 @@ namespace Artemis
                         for (int i = 0; i <= comtext.Count - 1; i++)
                         {
                             DbCmSQLiteTrans.CommandText = DBCL.Fu_All2String(comtext[i]);
+                            DbCmSQLiteTrans.Parameters.Clear();
 
                             if (imagemode == true && comtext.Count == imagex.Count)
                                 DbCmSQLiteTrans.Parameters.AddWithValue("?", imagex[i]); 
@@ -874,6 +876,7 @@ namespace Artemis
                         for (int i = 0; i <= comtext.Count - 1; i++)
                         {
                             DbCmOldDbtrans.CommandText = DBCL.Fu_All2String(comtext[i]);
+                            DbCmOldDbtrans.Parameters.Clear();
 
                             if (imagemode == true && comtext.Count == imagex.Count)
                                 DbCmOldDbtrans.Parameters.AddWithValue("?", SqlDbType.Image).Value = imagex[i]; 
@@ -982,6 +985,7 @@ namespace Artemis
                         for (int i = 0; i <= comtext.Count - 1; i++)
                         {
                             OracleCmdTransaction.CommandText = DBCL.Fu_All2String(comtext[i]);
+                            OracleCmdTransaction.Parameters.Clear();
 
                             if (imagemode == true && comtext.Count == imagex.Count)
                                 OracleCmdTransaction.Parameters.Add("?", SqlDbType.Image).Value = imagex[i]; 
@@ -1007,6 +1011,7 @@ namespace Artemis
                         for (int i = 0; i <= comtext.Count - 1; i++)
                         {
                             SQLiteCmdTransaction.CommandText = DBCL.Fu_All2String(comtext[i]);
+                            SQLiteCmdTransaction.Parameters.Clear();
 
                             if (imagemode == true && comtext.Count == imagex.Count)
                                 SQLiteCmdTransaction.Parameters.AddWithValue("?", imagex[i]); 
@@ -1026,11 +1031,11 @@ namespace Artemis
                 {
                     try
                     {
-                        DbCmdTransaction.Transaction = dbConRead.BeginTransaction();
                         //*************依次把指令解析語法和指定值*************
                         for (int i = 0; i <= comtext.Count - 1; i++)
                         {
                             DbCmdTransaction.CommandText = DBCL.Fu_All2String(comtext[i]);
+                            DbCmdTransaction.Parameters.Clear();
 
                             if (imagemode == true && comtext.Count == imagex.Count) 
                                 DbCmdTransaction.Parameters.AddWithValue("?", SqlDbType.Image).Value = imagex[i]; 

@@ -140,17 +140,18 @@ namespace Artemis
         /// </summary>
         public void FileAutoitem(string FileName, Encoding encode)
         {
-            StreamReader DocName = new StreamReader(FileName, encode);
-            string InFileName = "";
-            while (InFileName != null)
+            using (StreamReader DocName = new StreamReader(FileName, encode))
             {
-                InFileName = DocName.ReadLine();
-                if (InFileName != null)
+                string InFileName = "";
+                while (InFileName != null)
                 {
-                    this.Add(InFileName);
+                    InFileName = DocName.ReadLine();
+                    if (InFileName != null)
+                    {
+                        this.Add(InFileName);
+                    }
                 }
             }
-            DocName.Close();
         }
 
 
@@ -185,14 +186,15 @@ namespace Artemis
         {
             try
             {
-                StreamWriter OutFileName = new StreamWriter(FileName, IsAppEnd, encode);
-                for (int j = 0; j <= Count - 1; j++)
+                using (StreamWriter OutFileName = new StreamWriter(FileName, IsAppEnd, encode))
                 {
+                    for (int j = 0; j <= Count - 1; j++)
+                    {
 
-                    OutFileName.Write(this[j]);
-                    OutFileName.WriteLine();
+                        OutFileName.Write(this[j]);
+                        OutFileName.WriteLine();
+                    }
                 }
-                OutFileName.Close();
                 return true;
             }
             catch (Exception exm)

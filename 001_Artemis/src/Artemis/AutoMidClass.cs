@@ -117,6 +117,7 @@ namespace Artemis
         {
             DataApp = (TableLoad)DataApp.Clone();
             DataApp.Add();
+            Index = 0;
         }
         private bool ChcekPk()
         {
@@ -215,7 +216,7 @@ namespace Artemis
             //把查询结果送回当前输入，找到正确的行
             for (int jj = 0; jj <= DataApp.Columns.Count - 1; jj++)
             {
-                DataApp.Set_Value(Index, jj, exesql.Get_Value(Index, jj));
+                DataApp.Set_Value(Index, jj, exesql.Get_Value(0, jj));
             }
             return true;
         }
@@ -332,6 +333,7 @@ namespace Artemis
         public string M_GetPkSelectSql()
         {
             if (!ChcekPk()) return "";
+            if (TypeApp.PrimaryKey.Length == 0) return "";
             AutoSqlApp.Clear();
             LoadselectSql();
             for (int i = 0; i <= TypeApp.PrimaryKey.Length - 1; i++)

@@ -128,7 +128,7 @@ namespace Artemis
         {
 
             // 個数チェック
-            if (M_WhereFelidList.Count != M_WhereValueList.Count)
+            if (M_WhereFelidList.Count != M_WhereValueList.Count || M_WhereFelidList.Count == 0)
             {
                 return "";
             }
@@ -208,7 +208,7 @@ namespace Artemis
                 }
                 else if (DBCL.Fu_Cstype(M_WhereValueList[i]) == "Byte[]")
                 {
-
+                    WhereDoc = WhereDoc + " And " + DBCL.Fu_All2String(M_WhereFelidList[i]) + "=?";
                 }
                 else
                 {

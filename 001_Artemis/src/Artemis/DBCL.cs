@@ -746,10 +746,10 @@ namespace Artemis
         /// <returns>True/False</returns>
         public static bool Fu_IsRightMailAdr(object Text)
         {
-            // Commas are removed first. The pattern is not anchored, so the check passes if any
-            // part of the text looks like an address.
+            // Commas are removed first. The pattern is anchored, so the whole text must be one
+            // address.
             string idstring = Convert.ToString(Text).Replace(",", "");
-            string formatvalue = @"\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*";
+            string formatvalue = @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$";
             return Regex.IsMatch(idstring, formatvalue);
         }
 
@@ -773,41 +773,42 @@ namespace Artemis
 
 
 
-                // Builds "^.*[^…].*$", whose negated class matches any character outside the
-                // chosen sets. Finding one means a disallowed character, so the result is negated.
-                string regtex = "^.*[";
+                // Builds "[^…]", one negated class that matches any character outside the chosen
+                // sets, on any line. Finding one means a disallowed character, so the result is
+                // negated.
+                string regtex = "[^";
                 //正则匹配式
                 if (formatvalue.IndexOf("A") != -1)
                 {
-                    regtex += "^A-Z";
+                    regtex += "A-Z";
                 }
                 if (formatvalue.IndexOf("a") != -1)
                 {
-                    regtex += "^a-z";
+                    regtex += "a-z";
                 }
                 if (formatvalue.IndexOf("9") != -1)
                 {
-                    regtex += "^0-9";
+                    regtex += "0-9";
                 }
                 if (formatvalue.IndexOf("+") != -1)
                 {
-                    regtex += "^+^\\-";
+                    regtex += "+\\-";
                 }
                 if (formatvalue.IndexOf("#") != -1)
                 {
-                    regtex += ("^#$&%?!");
+                    regtex += ("#$&%?!");
                 }
                 if (formatvalue.IndexOf("*") != -1)
                 {
-                    regtex += ("^*/");
+                    regtex += ("*/");
                 }
                 if (formatvalue.IndexOf(".") != -1)
                 {
-                    regtex += ("^.");
+                    regtex += (".");
                 }
                 // Line breaks, backspace, tab and space are always allowed, whatever formatvalue
                 // says.
-                regtex += "^\n\r\b\t" + Convert.ToChar(" ") + "]"; regtex += ".*$";
+                regtex += "\n\r\b\t" + Convert.ToChar(" ") + "]";
 
                 return !Regex.IsMatch(idstring, regtex);
             }

@@ -97,6 +97,7 @@ namespace Artemis
             // false.
             int timeout = 120;//注意超时时间为120毫秒,也可以设置比这个更大  
             System.Net.NetworkInformation.PingReply pingreply = ping.Send(ip, timeout, buffer, Option);
+            ping.Dispose();
             if (pingreply.Status == System.Net.NetworkInformation.IPStatus.Success)
             {
                 return true;
@@ -127,6 +128,7 @@ namespace Artemis
                 // this check decides the result.
                 if (ConnectReturn.ToInt64() == 0)
                 {
+                    InternetCloseHandle(OpenReturn);
                     return false;
                 }
                 else return true;

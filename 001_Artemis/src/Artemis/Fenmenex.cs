@@ -104,11 +104,11 @@ namespace Artemis
 
             for (int ix = 0; ix <= dt.Rows.Count - 1; ix++)
             {
-                // Keys are strings, so only cells holding a string value match; a numeric cell 1
-                // does not match key "1".
-                if (htcheckbox.Contains(dt.Rows[ix][dFieldname]))
+                // Keys are strings, so each cell is looked up by its text; a numeric cell 1 matches
+                // key "1".
+                if (htcheckbox.Contains(Convert.ToString(dt.Rows[ix][dFieldname])))
                 {
-                    dt.Rows[ix][sfieldname] = htcheckbox[dt.Rows[ix][dFieldname]];
+                    dt.Rows[ix][sfieldname] = htcheckbox[Convert.ToString(dt.Rows[ix][dFieldname])];
                 }
             }
         }

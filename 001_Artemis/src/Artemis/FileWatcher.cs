@@ -56,10 +56,10 @@ namespace Artemis
             try
             {
                 UseWatcher.Path = path;
-                // LastWrite and Size are not in the filter, so writes to a file's contents do not
-                // raise Changed.
+                // LastWrite and Size are in the filter, so writes to a file's contents raise
+                // Changed.
                 UseWatcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName
-                    | NotifyFilters.LastAccess | NotifyFilters.Security;
+                    | NotifyFilters.LastAccess | NotifyFilters.Security | NotifyFilters.LastWrite | NotifyFilters.Size;
                     
                 UseWatcher.Filter = filter;
                 UseWatcher.IncludeSubdirectories = false;
@@ -141,13 +141,13 @@ namespace Artemis
             this.FileCreated(source, e);
         }
         /// <summary>
-        /// A rename also sets IsChanged. Exceptions from subscriber handlers are swallowed here
-        /// only.
+        /// A rename clears IsChanged, which excludes renames. Exceptions from subscriber handlers
+        /// are swallowed here only.
         /// </summary>
         private void OnRenamed(object source, RenamedEventArgs e)
         {
             IsCreated = false;
-            IsChanged = true;
+            IsChanged = false;
             IsFileError = false;
             IsDeleted = false;
             IsRenamed = true;

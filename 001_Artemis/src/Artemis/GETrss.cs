@@ -51,11 +51,12 @@ namespace Artemis
             try
             {
                 WebRequest wr = WebRequest.Create(Url);
-                WebResponse res = wr.GetResponse();
-                XmlReader reader = XmlReader.Create(res.GetResponseStream());
                 XmlDocument doc = new XmlDocument();
-                doc.Load(reader);
-                res.Close();
+                using (WebResponse res = wr.GetResponse())
+                using (XmlReader reader = XmlReader.Create(res.GetResponseStream()))
+                {
+                    doc.Load(reader);
+                }
                 int indexn = 0;
                 RetTable.Columns.Add("Index", indexn.GetType());
                 RetTable.Columns.Add("title");

@@ -349,11 +349,10 @@ namespace Artemis
                 // FiledList holds the keys already handled, so each group is built only once.
                 if (FiledList.IndexOf(tbname) == -1)
                 {
-                    string[] arrName = DBCL.Fu_Stra(tbname, ",");
                     string counfd = "";
                     for (int j = 0; j <= gr.Length - 1; j++)
                     {
-                        counfd = counfd + DBCL.Fu_ToSqlString(gr[j]) + "='" + DBCL.Fu_ToSqlString(arrName[j]) + "'";
+                        counfd = counfd + DBCL.Fu_ToSqlString(gr[j]) + "='" + DBCL.Fu_All2String(seltb.Get_Value(i, gr[j])).Replace("'", "''") + "'";
                         if (j != gr.Length - 1)
                         {
                             counfd = counfd + " And ";
@@ -794,11 +793,11 @@ namespace Artemis
             catch { return; }
             for (int i = 0; i <= Rows.Count - 1; i++)
             {
-                // Hashtable keys are strings, so only columns whose values are strings get a
-                // label.
-                if (ht.Contains(Rows[i][dFieldname]))
+                // Hashtable keys are strings, so each value is looked up by its text; a numeric
+                // value 1 gets the label of "1".
+                if (ht.Contains(Convert.ToString(Rows[i][dFieldname])))
                 {
-                    Rows[i][fieldview] = ht[Rows[i][dFieldname]];
+                    Rows[i][fieldview] = ht[Convert.ToString(Rows[i][dFieldname])];
                 }                              
             }      
                      

@@ -147,21 +147,21 @@ namespace Artemis
                 System.Net.HttpWebRequest http = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(url);
                 http.Headers.Add("Translate: f");
                 http.Credentials = System.Net.CredentialCache.DefaultCredentials;
-                System.Net.HttpWebResponse httpWebResponse = (System.Net.HttpWebResponse)http.GetResponse();
-                System.IO.Stream httpResponseStream = null;
-                httpResponseStream = httpWebResponse.GetResponseStream();
-                byte[] myByte = new byte[8192];
-                System.IO.FileStream fs = System.IO.File.Open(fname, System.IO.FileMode.Create, System.IO.FileAccess.Write);
-                // Copies in 8 KB chunks until Read returns 0. pos accumulates the total byte
-                // count.
-                int count = httpResponseStream.Read(myByte, 0, myByte.Length);
-                long pos = count;
-                while (count != 0)
+                using (System.Net.HttpWebResponse httpWebResponse = (System.Net.HttpWebResponse)http.GetResponse())
+                using (System.IO.Stream httpResponseStream = httpWebResponse.GetResponseStream())
+                using (System.IO.FileStream fs = System.IO.File.Open(fname, System.IO.FileMode.Create, System.IO.FileAccess.Write))
                 {
-                    fs.Write(myByte, 0, count);
-                    count = httpResponseStream.Read(myByte, 0, myByte.Length); pos += count;
+                    byte[] myByte = new byte[8192];
+                    // Copies in 8 KB chunks until Read returns 0. pos accumulates the total byte
+                    // count.
+                    int count = httpResponseStream.Read(myByte, 0, myByte.Length);
+                    long pos = count;
+                    while (count != 0)
+                    {
+                        fs.Write(myByte, 0, count);
+                        count = httpResponseStream.Read(myByte, 0, myByte.Length); pos += count;
+                    }
                 }
-                fs.Close();
                 // Retstring holds the file path on success and null on failure. It is the same
                 // field the translation result uses.
                 Retstring = fname;

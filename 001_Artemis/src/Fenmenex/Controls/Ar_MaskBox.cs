@@ -42,8 +42,8 @@ namespace Fenmenex.Controls
                 else
                     indexInValue[x] = -1;
             }
-            this.Value = v;//赋"空"值  
             MaxVLength = i;//放入可以有效值的长度  
+            this.Value = v;//赋"空"值  
             this.MaxLength = this.m_Reg_Format.Length;
 
             this.Text = m_Reg_Format;//显示屏幕  
@@ -307,8 +307,9 @@ namespace Fenmenex.Controls
             {
 
                 // With no selection, a character is written only into an empty slot. An occupied
-                // slot is left unchanged and the call still reports true.
-                if (value.ToCharArray()[RightIndex(SelectionStart, 0, false)] == '_')
+                // slot, or no slot after the caret, is left unchanged and the call still reports
+                // true.
+                if (RightIndex(SelectionStart, 0, false) < value.Length && value.ToCharArray()[RightIndex(SelectionStart, 0, false)] == '_')
                     backValue = Replace(SelectionStart, 1, str);
                 else
                     return true;

@@ -266,8 +266,9 @@ namespace Fenmenex.Controls
 
         public virtual bool AddCharToValue(int SelectionStart, int SelectionLength, string str)
         {
-            // Assigning Value does nothing, so only the caret position changes.
-            Value = value.Substring(0, SelectionStart) + str + value.Substring(SelectionLength + SelectionStart);
+            // The plain box keeps its content in Text (assigning Value does nothing), so the edit
+            // is made there and the caret follows it.
+            Text = Text.Substring(0, SelectionStart) + str + Text.Substring(SelectionLength + SelectionStart);
             this.SelectionStart = SelectionStart + str.Length;
             this.SelectionLength = 0;
             return true;
@@ -330,7 +331,7 @@ namespace Fenmenex.Controls
             else
             {
                 // Delete at the end of the text has nothing to remove and is reported as handled.
-                if (SelectionStart >= Value.Length)
+                if (SelectionStart >= Text.Length)
                 {
                     return true ;
                 }

@@ -52,11 +52,12 @@ namespace Fenmenex.FC
         public double Fu_GetDecimalValue(double value, int iDigit, bool bIsRound)
         {
             // For iDigit 2 the divisor is 100. It is used only when truncating.
-            Decimal divisor = decimal.Parse(Math.Pow(10, iDigit).ToString());
+            Decimal divisor = decimal.Parse(Math.Pow(10, iDigit).ToString(), System.Globalization.NumberStyles.Float);
 
             // The value goes through its string form, so the decimal holds the digits that double
-            // prints rather than the exact binary value.
-            Decimal d = decimal.Parse(value.ToString());
+            // prints rather than the exact binary value; an exponent form such as "1E-05" is read
+            // too.
+            Decimal d = decimal.Parse(value.ToString(), System.Globalization.NumberStyles.Float);
 
             Decimal returnValue;
 
