@@ -1121,14 +1121,14 @@ namespace Artemis
         }
 
         /// <summary>
-        /// Closes the Access or SQL Server, ODBC and Oracle connections if they exist. The SQLite
-        /// connection is closed only by SQLiteClose.
+        /// Closes the Access or SQL Server, ODBC, Oracle and SQLite connections if they exist.
         /// </summary>
         public void Dispose() 
         {            
             if (dbConRead != null) dbConRead.Close();
             if (dbco != null) dbco.Close();
             if (dbcoOracle != null) dbcoOracle.Close();
+            if (dbcoSQLite != null) dbcoSQLite.Close();
         }
 
     }

@@ -956,9 +956,13 @@ namespace Artemis
                 MinValue = MaxValue;
                 MaxValue = T;
             }
-            System.Random Rnd = new System.Random();
-            return Rnd.Next(MinValue, MaxValue);
+            // One shared generator, so calls in the same clock tick do not repeat a time seed.
+            lock (Rnd)
+            {
+                return Rnd.Next(MinValue, MaxValue);
+            }
         }
+        private static readonly System.Random Rnd = new System.Random();
         #endregion
         #region 文件及数据库获取文件类
         /// <summary>

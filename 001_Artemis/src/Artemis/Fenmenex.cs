@@ -92,13 +92,14 @@ namespace Artemis
                 for (i = 0; i <= ii - 1; i++)
                 {
                     cvalue = Value.Split(c1)[i];
-                    // A pair without ":" or a repeated key throws, and the catch then leaves every
-                    // "_View" cell unset.
+                    // A pair without ":" or a repeated key throws; the catch logs the error and
+                    // leaves every "_View" cell unset.
                     htcheckbox.Add(cvalue.Split(c2)[0], cvalue.Split(c2)[1]);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                DBCL.LogErrAdd(ex.Message);
                 return;
             }
 
@@ -437,7 +438,7 @@ namespace Artemis
             // A numeric item is used as a column index, anything else as a column name.
             if (DBCL.Fu_IsM(item))
             {
-                resule = Tables[TableName].Rows[Rowndex][(int)item];
+                resule = Tables[TableName].Rows[Rowndex][Convert.ToInt32(item)];
             }
             else
             {
@@ -542,13 +543,14 @@ namespace Artemis
         /// <returns></returns>
         public double Find_Max(string tablename, object item)
         {
-            // Starts at 0, so a column holding only negative values yields 0.
+            // The first row's value starts the search, so a column of only negative values
+            // yields its maximum; a table without rows yields 0.
             double dmax = 0;
             try
             {
                 for (int i = 0; i <= Get_Count(tablename) - 1; i++)
                 {
-                    if (dmax < Convert.ToDouble(Get_Value(tablename, i, item)))
+                    if (i == 0 || dmax < Convert.ToDouble(Get_Value(tablename, i, item)))
                     {
                         dmax = Convert.ToDouble(Get_Value(tablename, i, item));
                     }
@@ -575,7 +577,7 @@ namespace Artemis
             {
                 if (DBCL.Fu_IsM(item))
                 {
-                    Tables[TableName].Rows[Rowndex][(int)item] = Value;
+                    Tables[TableName].Rows[Rowndex][Convert.ToInt32(item)] = Value;
                 }
                 else
                 {

@@ -384,7 +384,7 @@ namespace Artemis
                 object SD;
                 if (DBCL.Fu_IsM(item))
                 {
-                    SD = this.Rows[Rowndex][(int)item];
+                    SD = this.Rows[Rowndex][Convert.ToInt32(item)];
                 }
                 else
                 {
@@ -460,7 +460,8 @@ namespace Artemis
             }
         }
         /// <summary>
-        /// Starts at 0, so a table of only negative values, or no rows, returns 0.
+        /// The first row's value starts the search, so a table of only negative values returns its
+        /// maximum; a table without rows returns 0.
         /// </summary>
         public double Find_Max(Object item)
         {
@@ -469,7 +470,7 @@ namespace Artemis
             {
                 for (int i = 0; i <= this.Get_Count() - 1; i++)
                 {
-                    if (returnD < Convert.ToDouble(this.Get_Value(i, item)))
+                    if (i == 0 || returnD < Convert.ToDouble(this.Get_Value(i, item)))
                     {
                         returnD = Convert.ToDouble(this.Get_Value(i, item));
                     }
@@ -492,7 +493,7 @@ namespace Artemis
             {
                 if (DBCL.Fu_IsM(item))
                 {
-                    this.Rows[Rowndex][(int)item] = Value;
+                    this.Rows[Rowndex][Convert.ToInt32(item)] = Value;
                 }
                 else
                 {
@@ -790,7 +791,7 @@ namespace Artemis
                     ht.Add(oneset.Split(setptz)[0],oneset.Split(setptz)[1]);//設定到HASTABLE值    
                 }               
             }
-            catch { return; }
+            catch (Exception ex) { DBCL.LogErrAdd(ex.Message); return; }
             for (int i = 0; i <= Rows.Count - 1; i++)
             {
                 // Hashtable keys are strings, so each value is looked up by its text; a numeric

@@ -80,15 +80,16 @@ namespace Artemis
                 Req.KeepAlive = false;
                 Req.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)";
                 Req.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
-                System.Net.HttpWebResponse Rsp = (System.Net.HttpWebResponse)Req.GetResponse();
-                System.IO.Stream steamReceive = Rsp.GetResponseStream();
-                // The response body is decoded as GB2312 before the JSON is read.
+                // The response body is decoded as GB2312 before the JSON is read. The response, its
+                // stream and the reader are closed by using, on failure too.
                 System.Text.Encoding encoding = System.Text.Encoding.GetEncoding("GB2312");
-                System.IO.StreamReader steamReader = new System.IO.StreamReader(steamReceive, encoding);
-                string strData = steamReader.ReadToEnd();
-                steamReader.Close();
-                steamReceive.Close();
-                Rsp.Close();
+                string strData;
+                using (System.Net.HttpWebResponse Rsp = (System.Net.HttpWebResponse)Req.GetResponse())
+                using (System.IO.Stream steamReceive = Rsp.GetResponseStream())
+                using (System.IO.StreamReader steamReader = new System.IO.StreamReader(steamReceive, encoding))
+                {
+                    strData = steamReader.ReadToEnd();
+                }
                 System.IO.TextReader frooms1 = new System.IO.StringReader(strData);
                 Newtonsoft.Json.JsonTextReader reader = new Newtonsoft.Json.JsonTextReader(frooms1);
                 while (reader.Read())

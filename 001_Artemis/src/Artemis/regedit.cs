@@ -80,15 +80,16 @@ namespace Artemis
             try
             {
                 NewKey();
-                RegistryKey openRegedit;
                 // OpenSubKey returns null for a missing key, so the loop throws and the catch
-                // returns false with RegData empty.
-                openRegedit = MainKey.OpenSubKey(Keyname);
-                // Cleared first, so RegData only ever holds the values of the last key read.
-                RegData.Clear();
-                for (int i = 0; i <= openRegedit.GetValueNames().Length - 1; i++)
+                // returns false with RegData empty. The key is closed by using.
+                using (RegistryKey openRegedit = MainKey.OpenSubKey(Keyname))
                 {
-                    RegData.Add(openRegedit.GetValueNames()[i], openRegedit.GetValue(openRegedit.GetValueNames()[i]));
+                    // Cleared first, so RegData only ever holds the values of the last key read.
+                    RegData.Clear();
+                    for (int i = 0; i <= openRegedit.GetValueNames().Length - 1; i++)
+                    {
+                        RegData.Add(openRegedit.GetValueNames()[i], openRegedit.GetValue(openRegedit.GetValueNames()[i]));
+                    }
                 }
                 return true;
             }
@@ -104,13 +105,14 @@ namespace Artemis
             try
             {
                 NewKey();
-                RegistryKey writeRegedit;
                 // CreateSubKey opens the key when it already exists. Existing values with the same
-                // names are overwritten, and other values are kept.
-                writeRegedit = MainKey.CreateSubKey(Keyname);
-                foreach (DictionaryEntry dic in data)
+                // names are overwritten, and other values are kept. The key is closed by using.
+                using (RegistryKey writeRegedit = MainKey.CreateSubKey(Keyname))
                 {
-                    writeRegedit.SetValue(dic.Key.ToString(), dic.Value);
+                    foreach (DictionaryEntry dic in data)
+                    {
+                        writeRegedit.SetValue(dic.Key.ToString(), dic.Value);
+                    }
                 }
                 return true;
             }

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using System.Windows.Forms;
+using System.Windows.Input;
 using Artemis;
 
 namespace Fenmenex.Controls
@@ -16,6 +16,7 @@ namespace Fenmenex.Controls
 
         public Ar_MaskBox()
         {
+            this.PreviewKeyDown += new KeyEventHandler(this.VELVERIO_MaskBox_KeyDown);
             Initialization();
         }
         #region 模版功能
@@ -254,24 +255,24 @@ namespace Fenmenex.Controls
 
         private void VELVERIO_MaskBox_KeyDown(object sender, KeyEventArgs e)
         {
-            switch (e.KeyCode)
+            switch (e.Key)
             {
-                case Keys.Right:
-                case Keys.Down:
+                case Key.Right:
+                case Key.Down:
                     // Moves one extra step so the caret never stops in front of a literal.
                     if (NeedMoveTwiceR())
                     {
                         SelectionStart = SelectionStart + 1;
                     }
                     break;
-                case Keys.Left:
-                case Keys.Up:
+                case Key.Left:
+                case Key.Up:
                     if (NeedMoveTwiceL())
                     {
                         SelectionStart = SelectionStart - 1;
                     }
                     break;
-                case Keys.Space:
+                case Key.Space:
                     // Typed spaces are suppressed because a space means an empty slot in Value.
                     e.Handled = true;
                     break;
