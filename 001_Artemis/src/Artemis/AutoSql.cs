@@ -12,16 +12,16 @@ namespace Artemis
         public AutoLoad M_WhereFelidList = new AutoLoad();
         public AutoLoad M_WhereValueList = new AutoLoad();
         public string M_TableName = "";
-        private string Lo = "";
+        private string LineBreak = "";
 
         public void M_SetNoFromatMode()
         {
-            Lo = "";
+            LineBreak = "";
 
         }
         public void M_SetFromatMode()
         {
-            Lo = DBCL.Fu_All2String('\r') + DBCL.Fu_All2String('\n');
+            LineBreak = DBCL.Fu_All2String('\r') + DBCL.Fu_All2String('\n');
         }
 
         public void Clear()
@@ -48,16 +48,16 @@ namespace Artemis
             }
 
             string M_Char = "";
-            M_SqlDoc = M_SqlDoc + "Insert Into " + M_TableName + "(" + this.Lo;
+            M_SqlDoc = M_SqlDoc + "Insert Into " + M_TableName + "(" + this.LineBreak;
             for (int i = 0; i <= M_FelidList.Count - 1; i++)
             {
                 if (i != M_FelidList.Count - 1)
                 {
-                    M_Char = "," + this.Lo;
+                    M_Char = "," + this.LineBreak;
                 }
                 else
                 {
-                    M_Char = ")Values(" + this.Lo;
+                    M_Char = ")Values(" + this.LineBreak;
                 }
                 M_SqlDoc = M_SqlDoc + DBCL.Fu_All2String(M_FelidList[i]) + M_Char;
             }
@@ -66,11 +66,11 @@ namespace Artemis
             {
                 if (i != M_ValueList.Count - 1)
                 {
-                    M_Char = "," + this.Lo;
+                    M_Char = "," + this.LineBreak;
                 }
                 else
                 {
-                    M_Char = ")" + this.Lo;
+                    M_Char = ")" + this.LineBreak;
                 }
                 if (DBCL.Fu_Cstype(M_ValueList[i]) == "String")
                 {
@@ -119,7 +119,7 @@ namespace Artemis
         }
 
 
-        private int  IsLike(string str)
+        private int  LikePartCount(string str)
         {
            return   DBCL.Fu_Stra(str, "%").Length;
 
@@ -171,20 +171,20 @@ namespace Artemis
             string PosEonStr = "";
             for (int i = 0; i <= M_WhereFelidList.Count - 1; i++)
             {
-                if (IsLike(DBCL.Fu_All2String(M_WhereValueList[i])) <=1 )
+                if (LikePartCount(DBCL.Fu_All2String(M_WhereValueList[i])) <=1 )
                 {
                     PosStr = "='";
-                    PosEonStr = "'" + this.Lo;
+                    PosEonStr = "'" + this.LineBreak;
                 }
-                else if (IsLike(DBCL.Fu_All2String(M_WhereValueList[i])) == 2)
+                else if (LikePartCount(DBCL.Fu_All2String(M_WhereValueList[i])) == 2)
                 {
                     PosStr = " Like '";
-                    PosEonStr = "%'" + this.Lo;
+                    PosEonStr = "%'" + this.LineBreak;
                 }
                 else
                 {
                     PosStr = " Like '%";
-                    PosEonStr = "%'" + this.Lo;
+                    PosEonStr = "%'" + this.LineBreak;
                 }
 
                 if (DBCL.Fu_Cstype(M_WhereValueList[i]) == "String")
@@ -240,17 +240,17 @@ namespace Artemis
             }
 
             //UpDateを作成
-            M_SqlDoc = M_SqlDoc + " Update " + M_TableName + " Set " + this.Lo;
+            M_SqlDoc = M_SqlDoc + " Update " + M_TableName + " Set " + this.LineBreak;
             string pos = "";
             for (int i = 0; i <= M_ValueList.Count - 1; i++)
             {
                 if (i != M_ValueList.Count - 1)
                 {
-                    pos = ","+ this.Lo;
+                    pos = ","+ this.LineBreak;
                 }
                 else
                 {
-                    pos = " " + this.Lo;
+                    pos = " " + this.LineBreak;
                 }
                 if (DBCL.Fu_Cstype(M_ValueList[i]) == "String")
                 {
@@ -354,41 +354,41 @@ namespace Artemis
         private string SelectSqlDoc_Other()
         {
             string M_Char = "";
-            string M_SqlDoc = "Select " + this.Lo;
+            string M_SqlDoc = "Select " + this.LineBreak;
 
             for (int i = 0; i <= M_ValueList.Count - 1; i++)
             {
                 if (i != M_ValueList.Count - 1)
                 {
-                    M_Char = "," + this.Lo;
+                    M_Char = "," + this.LineBreak;
                 }
                 else
                 {
-                    M_Char = " " + this.Lo;
+                    M_Char = " " + this.LineBreak;
                 }
 
                 M_SqlDoc = M_SqlDoc + " " + M_TableName + "." + DBCL.Fu_All2String(M_FelidList[i]) + " As " + DBCL.Fu_All2String(M_FelidList[i]) + M_Char;
             }
 
             M_SqlDoc = M_SqlDoc + "From " + M_TableName + " ";
-            return M_SqlDoc + this.Lo + GetWhere();
+            return M_SqlDoc + this.LineBreak + GetWhere();
 
         }
 
         private string SelectSqlDoc_Mysql()
         {
             string M_Char = "";
-            string M_SqlDoc = "Select " + this.Lo;
+            string M_SqlDoc = "Select " + this.LineBreak;
 
             for (int i = 0; i <= M_ValueList.Count - 1; i++)
             {
                 if (i != M_ValueList.Count - 1)
                 {
-                    M_Char = "," + this.Lo;
+                    M_Char = "," + this.LineBreak;
                 }
                 else
                 {
-                    M_Char = " " + this.Lo;
+                    M_Char = " " + this.LineBreak;
                 }
                 if (DBCL.Fu_Cstype(M_ValueList[i]) == "String")
                 {
@@ -416,17 +416,17 @@ namespace Artemis
         {
 
             string M_Char = "";
-            string M_SqlDoc = "Select " + this.Lo;
+            string M_SqlDoc = "Select " + this.LineBreak;
 
             for (int i = 0; i <= M_ValueList.Count - 1; i++)
             {
                 if (i != M_ValueList.Count - 1)
                 {
-                    M_Char = "," + this.Lo;
+                    M_Char = "," + this.LineBreak;
                 }
                 else
                 {
-                    M_Char = " " + this.Lo;
+                    M_Char = " " + this.LineBreak;
                 }
                 if (DBCL.Fu_Cstype(M_ValueList[i]) == "String")
                 {
@@ -459,17 +459,17 @@ namespace Artemis
         {
 
             string M_Char = "";
-            string M_SqlDoc = "Select " + this.Lo;
+            string M_SqlDoc = "Select " + this.LineBreak;
 
             for (int i = 0; i <= M_ValueList.Count - 1; i++)
             {
                 if (i != M_ValueList.Count - 1)
                 {
-                    M_Char = "," + this.Lo;
+                    M_Char = "," + this.LineBreak;
                 }
                 else
                 {
-                    M_Char = " " + this.Lo;
+                    M_Char = " " + this.LineBreak;
                 }
                 if (DBCL.Fu_Cstype(M_ValueList[i]) == "String")
                 {
@@ -520,7 +520,7 @@ namespace Artemis
                 return "";
             }
 
-           string M_SqlDoc = "Delete " + "From " + M_TableName + this.Lo;
+           string M_SqlDoc = "Delete " + "From " + M_TableName + this.LineBreak;
 
             return M_SqlDoc + GetWhere();
 
