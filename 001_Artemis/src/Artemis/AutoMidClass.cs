@@ -119,7 +119,7 @@ namespace Artemis
             DataApp.Add();
             Index = 0;
         }
-        private bool ChcekPk()
+        private bool CheckPk()
         {
             //检查加载表是否有主键
             if (TypeApp.PrimaryKey.Length == 0)
@@ -227,7 +227,7 @@ namespace Artemis
         //插入
         public string M_Get_InsertSql() //根据当前输入行生成insert语句
         {
-            if (!ChcekPk()) return "";
+            if (!CheckPk()) return "";
             AutoSqlApp.Clear();
             for (int i = 0; i <= TypeApp.Columns.Count - 1; i++)
             {
@@ -262,7 +262,7 @@ namespace Artemis
         }
         private bool LoadupdateSql()
         {
-             if (!ChcekPk()) return false;
+             if (!CheckPk()) return false;
             AutoSqlApp.Clear();
             for (int i = 0; i <= TypeApp.Columns.Count - 1; i++)
             {
@@ -332,7 +332,7 @@ namespace Artemis
         }
         public string M_GetPkSelectSql()
         {
-            if (!ChcekPk()) return "";
+            if (!CheckPk()) return "";
             if (TypeApp.PrimaryKey.Length == 0) return "";
             AutoSqlApp.Clear();
             LoadselectSql();
@@ -360,7 +360,7 @@ namespace Artemis
         //删除
         public string M_GetDeleteSql()
         {
-            if (!ChcekPk()) return "";
+            if (!CheckPk()) return "";
             if (TypeApp.PrimaryKey.Length == 0)
             {
                 return "";
@@ -571,10 +571,9 @@ namespace Artemis
 
         public bool M_SetTableLoad(TableLoad table)
         {
-            string SqlChar = table.DataCompare(DataApp);
-            if ((!(SqlChar == "701")) && (!(SqlChar == "702")) && (!(SqlChar == "703")))
+            string compare = table.DataCompare(DataApp);
+            if ((!(compare == "701")) && (!(compare == "702")) && (!(compare == "703")))
             {
-                DataApp = (TableLoad)DataApp.Clone();
                 DataApp = (TableLoad)table.Copy();
                 return true;
             }
@@ -585,9 +584,9 @@ namespace Artemis
         }
         public void M_SetTableLoad_Force(TableLoad table)
         {
-                DataApp = (TableLoad)DataApp.Clone();
                 DataApp = (TableLoad)table.Copy();
-                TypeApp = (TableLoad)DataApp.Clone();
+                TypeApp
+ = (TableLoad)DataApp.Clone();
         }
         public bool M_SetValue(string fieldname, object value)
         {
