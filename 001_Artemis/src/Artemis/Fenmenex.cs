@@ -126,8 +126,7 @@ namespace Artemis
             }
             if (resule != null)
             {
-                DateTime data = (DateTime)resule;
-                return data.ToString(Format);
+                return resule.Value.ToString(Format);
             }
             else
             {
@@ -144,8 +143,7 @@ namespace Artemis
             {
                 if (Text != "")
                 {
-                    DateTime data = Convert.ToDateTime(Text);
-                    return data;
+                    return Convert.ToDateTime(Text);
                 }
                 else
                 {
@@ -245,7 +243,8 @@ namespace Artemis
             }
             catch (Exception exp)
             {
-                Artemis.DBCL.LogErrAdd(exp.Message);
+                DBCL.LogErrAdd(exp.Message);
+
                 return false;
             }
         }
@@ -389,9 +388,8 @@ namespace Artemis
             // message is logged and shown, and null is returned.
             try
             {
-                TableLoad dt = new TableLoad();
                 //建立與原本相同的欄位架構
-                dt = (TableLoad)Tables[TableName].Clone();
+                TableLoad dt = (TableLoad)Tables[TableName].Clone();
 
                 //進行查詢
                 DataRow[] dr = Tables[TableName].Select(Selectcommand, OrderBycommand);

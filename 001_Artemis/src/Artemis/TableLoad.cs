@@ -161,17 +161,15 @@ namespace Artemis
         {
             this.TableName = tablename;
             this.Rows.Clear();
-            // The index goes i - 1 + 1, so it stays at 0 and each pass removes the first column
-            // until none remain.
-            for (int i = 0; i <= Columns.Count - 1; i = i - 1 + 1)
+            // Each pass removes the first column until none remain.
+            while (Columns.Count > 0)
             {
-                Columns.RemoveAt(i);
+                Columns.RemoveAt(0);
             }
             this.AcceptChanges();
             for (int i = 0; i <= tablef.Count - 1; i++)
             {
-                DataColumn ddd = new DataColumn(DBCL.Fu_All2String(tablef[i]));                 
-                this.Columns.Add(ddd);
+                this.Columns.Add(new DataColumn(DBCL.Fu_All2String(tablef[i])));
             }                        
             this.Add();
             return true;
@@ -185,15 +183,8 @@ namespace Artemis
         
                 try
                 {
-                    AutoLoad tablef = new AutoLoad();                                                                          
-                    int i;
+                    // New row fields keep their column defaults.
                     System.Data.DataRow myrow=this.NewRow();
-                    for (i = 0; i <= tablef.Count - 1; i++)
-                    {
-                        // ItemArray returns a copy, so these assignments do not reach the row; new
-                        // row fields keep their column defaults.
-                        myrow.ItemArray[i] = "";
-                    };
                     this.Rows.Add(myrow);
                     return true;
                 }
@@ -293,8 +284,8 @@ namespace Artemis
             try
             {
                
-                TableLoad ts = new TableLoad();
-                ts = (TableLoad)this.Clone();
+                TableLoad ts = (TableLoad)this.Clone();
+
                 DataRow[] myrdary = this.Select(Selectcommand, OrderBycommand); //直接使用的指令
                 for (int i = 0; i <= myrdary.Length - 1; i++)
                 {
