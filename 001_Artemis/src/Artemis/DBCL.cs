@@ -162,20 +162,20 @@ namespace Artemis
         {
             try
             {
-                AutoLoad tmpblead = new AutoLoad();
-                tmpblead.FileAutoitem(filesname);
-                string danx;
+                AutoLoad config = new AutoLoad();
+                config.FileAutoitem(filesname);
+                string server;
                 // Lines are read in a fixed order: source, catalog, user, password. Each value is
                 // the text between the first and second "]", so "[DataBase]srv" gives "srv". A
                 // missing line or a missing "]" throws and is handled below.
-                danx = Fu_Stra(Fu_All2String(tmpblead[0]), "]")[1];
-                string document;
-                document = Fu_Stra(Fu_All2String(tmpblead[1]), "]")[1];
-                string passworduser;
-                passworduser = Fu_Stra(Fu_All2String(tmpblead[2]), "]")[1];
-                string passwordkey;
-                passwordkey = Fu_Stra(Fu_All2String(tmpblead[3]), "]")[1];
-                MainDBCL.SqlServerCon(danx, document, passworduser, passwordkey);
+                server = Fu_Stra(Fu_All2String(config[0]), "]")[1];
+                string dbName;
+                dbName = Fu_Stra(Fu_All2String(config[1]), "]")[1];
+                string user;
+                user = Fu_Stra(Fu_All2String(config[2]), "]")[1];
+                string password;
+                password = Fu_Stra(Fu_All2String(config[3]), "]")[1];
+                MainDBCL.SqlServerCon(server, dbName, user, password);
             }
             catch (Exception ex)
             {
@@ -252,19 +252,19 @@ namespace Artemis
         {
             try
             {
-                AutoLoad tmpblead = new AutoLoad();
-                tmpblead.FileAutoitem(filesname);
-                string danx;
+                AutoLoad config = new AutoLoad();
+                config.FileAutoitem(filesname);
+                string server;
                 // The file is parsed the same way as in Dbcon: four lines, each value following
                 // its first "]".
-                danx = Fu_Stra(Fu_All2String(tmpblead[0]), "]")[1];
-                string document;
-                document = Fu_Stra(Fu_All2String(tmpblead[1]), "]")[1];
-                string passworduser;
-                passworduser = Fu_Stra(Fu_All2String(tmpblead[2]), "]")[1];
-                string passwordkey;
-                passwordkey = Fu_Stra(Fu_All2String(tmpblead[3]), "]")[1];
-                MainDBCL.MySqlDbCon(danx, document, passworduser, passwordkey, ver);
+                server = Fu_Stra(Fu_All2String(config[0]), "]")[1];
+                string dbName;
+                dbName = Fu_Stra(Fu_All2String(config[1]), "]")[1];
+                string user;
+                user = Fu_Stra(Fu_All2String(config[2]), "]")[1];
+                string password;
+                password = Fu_Stra(Fu_All2String(config[3]), "]")[1];
+                MainDBCL.MySqlDbCon(server, dbName, user, password, ver);
             }
             catch (Exception ex)
             {
@@ -370,17 +370,17 @@ namespace Artemis
         {
             // The same column and value lists serve as both the selected columns and the where
             // conditions. ObjControl must therefore list values in the same order as ColName.
-            AutoSql reader = new AutoSql();
-            reader.M_Mode = mode;
-            reader.M_TableName = tablename;
-            reader.M_FelidList = ColName;
-            reader.M_ValueList = ObjControl;
-            reader.M_WhereFelidList = ColName;
-            reader.M_WhereValueList = ObjControl;
-            TableLoad ABC = new TableLoad();
-            ABC.Autoitem(reader.M_SelectSqlDoc(), tablename);
+            AutoSql sql = new AutoSql();
+            sql.M_Mode = mode;
+            sql.M_TableName = tablename;
+            sql.M_FelidList = ColName;
+            sql.M_ValueList = ObjControl;
+            sql.M_WhereFelidList = ColName;
+            sql.M_WhereValueList = ObjControl;
+            TableLoad result = new TableLoad();
+            result.Autoitem(sql.M_SelectSqlDoc(), tablename);
             // Returns true as soon as the query yields at least one row.
-            if (ABC.Get_Count() > 0)
+            if (result.Get_Count() > 0)
             {
                 return (true);
             }
@@ -455,8 +455,7 @@ namespace Artemis
         {
             // cha must be exactly one character, because Convert.ToChar throws otherwise. A str
             // already longer than intx comes back unchanged.
-            string stras = str.PadRight(intx, Convert.ToChar(cha));
-            return (stras);
+            return str.PadRight(intx, Convert.ToChar(cha));
         }
         /// <summary>
         /// 字符串左补充可改为FU_CodeR反补充
@@ -467,8 +466,7 @@ namespace Artemis
         /// <returns>返回补充后的字符串</returns>
         public static string FU_CodeL(string str, string cha, int intx)
         {
-            string stras = str.PadLeft(intx, Convert.ToChar(cha));
-            return (stras);
+            return str.PadLeft(intx, Convert.ToChar(cha));
         }
         /// <summary>
         /// 字符串右补0可改为FU_CodeL左补充默认补充符为0
@@ -478,8 +476,7 @@ namespace Artemis
         /// <returns>返回补充后的字符串</returns>
         public static string FU_CodeR(string str, int intx)
         {
-            string stras = str.PadRight(intx, Convert.ToChar("0"));
-            return (stras);
+            return str.PadRight(intx, Convert.ToChar("0"));
         }
         /// <summary>
         /// 字符串左补0可改为FU_CodeR右补充默认补充符为0
@@ -489,8 +486,7 @@ namespace Artemis
         /// <returns>返回补充后的字符串</returns>
         public static string FU_CodeL(string str, int intx)
         {
-            string stras = str.PadLeft(intx, Convert.ToChar("0"));
-            return (stras);
+            return str.PadLeft(intx, Convert.ToChar("0"));
         }
         /// <summary>
         /// 主键文本加1
@@ -647,7 +643,7 @@ namespace Artemis
         /// <returns>返回剩余的字符串</returns>
         public static string FU_DelSubString(string ogstring, string substring)
         {
-            return ogstring = ogstring.Replace(substring, "");
+            return ogstring.Replace(substring, "");
         }
         /// <summary>
         /// 获取字符串的真实长度
@@ -719,17 +715,17 @@ namespace Artemis
             // gives "abcd","ef"; ("abcd", 2) gives "ab","cd","". A lim of 0 throws
             // DivideByZeroException.
             int thetake = (soustring.Length / lim) + 1;
-            int asd = 0;
-            for (asd = 0; asd <= thetake - 1; asd++)
+            int i = 0;
+            for (i = 0; i <= thetake - 1; i++)
             {
-                if (asd != thetake - 1)
+                if (i != thetake - 1)
                 {
-                    take.Add(soustring.Substring(lim * asd, lim));
+                    take.Add(soustring.Substring(lim * i, lim));
 
                 }
                 else
                 {
-                    take.Add(soustring.Substring(lim * asd));
+                    take.Add(soustring.Substring(lim * i));
                 }
 
 
@@ -1011,8 +1007,7 @@ namespace Artemis
             {
                 StreamReader sr = new StreamReader(filename);
                 // The caller owns the returned stream and must close it. Failure gives null.
-                Stream dpath = sr.BaseStream;
-                return dpath;
+                return sr.BaseStream;
             }
             catch
             {
@@ -1048,9 +1043,7 @@ namespace Artemis
         /// <returns>返回Stream数据流</returns>
         public static System.IO.Stream FU_Byte2Stream(Byte[] picb)
         {
-            MemoryStream mem = new MemoryStream(picb);
-            Stream dpath = (Stream)mem;
-            return dpath;
+            return new MemoryStream(picb);
         }
         /// <summary>
         /// byte字节读取为图形对象
@@ -1061,8 +1054,8 @@ namespace Artemis
         {
             // The memory stream is not disposed here. GDI+ needs the source stream to stay open
             // for the image's lifetime.
-            Image Myimage = System.Drawing.Image.FromStream(FU_Byte2Stream(picb));
-            return Myimage;
+            return System.Drawing.Image.FromStream(FU_Byte2Stream(picb));
+
         }
         /// <summary>
         /// 获取某文件的版本号
