@@ -132,23 +132,22 @@ namespace Artemis
         }
         public void FileAutoitem(string FileName, string encodename)
         {
-            Encoding encod = System.Text.Encoding.GetEncoding(encodename);
-            FileAutoitem(FileName, encod);
+            FileAutoitem(FileName, System.Text.Encoding.GetEncoding(encodename));
         }
         /// <summary>
         /// Appends every line of the file to the list without clearing it first.
         /// </summary>
         public void FileAutoitem(string FileName, Encoding encode)
         {
-            using (StreamReader DocName = new StreamReader(FileName, encode))
+            using (StreamReader reader = new StreamReader(FileName, encode))
             {
-                string InFileName = "";
-                while (InFileName != null)
+                string line = "";
+                while (line != null)
                 {
-                    InFileName = DocName.ReadLine();
-                    if (InFileName != null)
+                    line = reader.ReadLine();
+                    if (line != null)
                     {
-                        this.Add(InFileName);
+                        this.Add(line);
                     }
                 }
             }
@@ -157,8 +156,7 @@ namespace Artemis
 
         public bool FileOut(string FileName, string encodename)
         {
-            System.Text.Encoding encod = System.Text.Encoding.GetEncoding(encodename);
-            return FileOut(FileName, encod, false);
+            return FileOut(FileName, System.Text.Encoding.GetEncoding(encodename), false);
         }
         public bool FileOut(string FileName, Encoding encode)
         {
@@ -170,8 +168,7 @@ namespace Artemis
         }
         public bool FileAppend(string FileName, string encodename)
         {
-            System.Text.Encoding encod = System.Text.Encoding.GetEncoding(encodename);
-            return FileOut(FileName, encod, true);
+            return FileOut(FileName, System.Text.Encoding.GetEncoding(encodename), true);
         }
         public bool FileAppend(string FileName, Encoding encode)
         {
@@ -186,13 +183,13 @@ namespace Artemis
         {
             try
             {
-                using (StreamWriter OutFileName = new StreamWriter(FileName, IsAppEnd, encode))
+                using (StreamWriter writer = new StreamWriter(FileName, IsAppEnd, encode))
                 {
                     for (int j = 0; j <= Count - 1; j++)
                     {
 
-                        OutFileName.Write(this[j]);
-                        OutFileName.WriteLine();
+                        writer.Write(this[j]);
+                        writer.WriteLine();
                     }
                 }
                 return true;
@@ -215,16 +212,17 @@ namespace Artemis
         }
         public bool Autoitem(string sql, string field, DBCLACT dbc)
         {
-            TableLoad newuh = new TableLoad();
-            if (newuh.Autoitem(sql, "table", dbc) == true)
+            TableLoad result = new TableLoad();
+            if (result.Autoitem(sql, "table", dbc) == true)
             {
-                if (newuh.Get_Count() == 0)
+                if (result.Get_Count() == 0)
                 {
                     return false;
                 }
-                for (int m = 0; m <= newuh.Get_Count() - 1; m++)
+                for (int m = 0; m <= result.Get_Count() - 1; m++)
                 {
-                    this.Add(newuh.Get_Value(m, field));
+                    this.Add(result.Get_Value(m, field));
+
                 }
                 return true;
             }
