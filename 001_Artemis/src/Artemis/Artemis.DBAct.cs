@@ -947,9 +947,7 @@ namespace Artemis
         /// </summary>
         public bool SQLCOM(AutoLoad comtext)
         {
-            AutoLoad COMTEXT = new AutoLoad();
-            COMTEXT = comtext;
-            return SQLCOM(COMTEXT, false, COMTEXT);
+            return SQLCOM(comtext, false, comtext);
         }
 
 
@@ -1092,10 +1090,9 @@ namespace Artemis
 
         public bool SQLCOMByOpenData(AutoLoad comtext)
         {
-            AutoLoad COMTEXT = new AutoLoad();
-            COMTEXT = comtext;
-            return SQLCOMByOpenData(COMTEXT, false, COMTEXT);
+            return SQLCOMByOpenData(comtext, false, comtext);
         }
+
 
 
         public bool SQLCOMByOpenData(String comtext)
