@@ -90,8 +90,8 @@ namespace Artemis
                 {
                     strData = steamReader.ReadToEnd();
                 }
-                System.IO.TextReader frooms1 = new System.IO.StringReader(strData);
-                Newtonsoft.Json.JsonTextReader reader = new Newtonsoft.Json.JsonTextReader(frooms1);
+                System.IO.TextReader dataReader = new System.IO.StringReader(strData);
+                Newtonsoft.Json.JsonTextReader reader = new Newtonsoft.Json.JsonTextReader(dataReader);
                 while (reader.Read())
                 {
                     // Each "dst" value found anywhere in the JSON is appended with CRLF, so
@@ -153,15 +153,14 @@ namespace Artemis
                 using (System.IO.FileStream fs = System.IO.File.Open(fname, System.IO.FileMode.Create, System.IO.FileAccess.Write))
                 {
                     byte[] myByte = new byte[8192];
-                    // Copies in 8 KB chunks until Read returns 0. pos accumulates the total byte
-                    // count.
+                    // Copies in 8 KB chunks until Read returns 0.
                     int count = httpResponseStream.Read(myByte, 0, myByte.Length);
-                    long pos = count;
                     while (count != 0)
                     {
                         fs.Write(myByte, 0, count);
-                        count = httpResponseStream.Read(myByte, 0, myByte.Length); pos += count;
+                        count = httpResponseStream.Read(myByte, 0, myByte.Length);
                     }
+
                 }
                 // Retstring holds the file path on success and null on failure. It is the same
                 // field the translation result uses.
