@@ -1094,7 +1094,6 @@ namespace Artemis
         }
 
 
-
         public bool SQLCOMByOpenData(String comtext)
         {
             AutoLoad COMTEXT = new AutoLoad();

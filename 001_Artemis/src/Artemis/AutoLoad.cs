@@ -222,7 +222,6 @@ namespace Artemis
                 for (int m = 0; m <= result.Get_Count() - 1; m++)
                 {
                     this.Add(result.Get_Value(m, field));
-
                 }
                 return true;
             }

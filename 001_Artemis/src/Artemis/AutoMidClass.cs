@@ -585,8 +585,7 @@ namespace Artemis
         public void M_SetTableLoad_Force(TableLoad table)
         {
                 DataApp = (TableLoad)table.Copy();
-                TypeApp
- = (TableLoad)DataApp.Clone();
+                TypeApp = (TableLoad)DataApp.Clone();
         }
         public bool M_SetValue(string fieldname, object value)
         {

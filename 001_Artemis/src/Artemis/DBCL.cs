@@ -1055,7 +1055,6 @@ namespace Artemis
             // The memory stream is not disposed here. GDI+ needs the source stream to stay open
             // for the image's lifetime.
             return System.Drawing.Image.FromStream(FU_Byte2Stream(picb));
-
         }
         /// <summary>
         /// 获取某文件的版本号

@@ -244,7 +244,6 @@ namespace Artemis
             catch (Exception exp)
             {
                 DBCL.LogErrAdd(exp.Message);
-
                 return false;
             }
         }

@@ -285,7 +285,6 @@ namespace Artemis
             {
                
                 TableLoad ts = (TableLoad)this.Clone();
-
                 DataRow[] myrdary = this.Select(Selectcommand, OrderBycommand); //直接使用的指令
                 for (int i = 0; i <= myrdary.Length - 1; i++)
                 {

@@ -160,7 +160,6 @@ namespace Artemis
                         fs.Write(myByte, 0, count);
                         count = httpResponseStream.Read(myByte, 0, myByte.Length);
                     }
-
                 }
                 // Retstring holds the file path on success and null on failure. It is the same
                 // field the translation result uses.
