@@ -14,7 +14,6 @@ namespace Fenmenex
 
         private void textBox1_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var sendText = new TextBox();
         }
 
         private void textBox1_TextChanged_1(object sender, TextChangedEventArgs e)

@@ -137,8 +137,6 @@ namespace Fenmenex.Controls
         {
             // Replaces value positions from the slot at startIndex up to the slot at
             // startIndex+lenth. Both bounds are text positions converted through RightIndex.
-            bool backvalue = true;
-
             try
             {
                 int startindex = this.RightIndex(startIndex, -1, false);//向后
@@ -179,7 +177,7 @@ namespace Fenmenex.Controls
                     }
                 }
                 this.Value = (s1 + s3 + s2);
-                return backvalue;
+                return true;
             }
             catch { return false; }
 

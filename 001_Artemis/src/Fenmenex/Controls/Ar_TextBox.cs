@@ -44,7 +44,7 @@ namespace Fenmenex.Controls
             Initialize();
         }
 
-        public void ss()
+        public void ShowName()
         {
             this.Text = this.Name;
         }
@@ -225,20 +225,17 @@ namespace Fenmenex.Controls
         /// <returns></returns>
         protected virtual bool IsMatchCharType(string text)
         {
-            bool resule = true;
             if(regType.ToString()=="")
             {
-                resule = false;
-                return resule;
+                return false;
             }
             // Returns true only when the text does not match the pattern; PreCheck treats false as
             // allowed.
             if (regType.IsMatch(text))
             {
-                resule = false;
-                return resule;
+                return false;
             }
-            return resule;
+            return true;
         }
         /// <summary>
         /// 检查是否合法的操作
@@ -247,21 +244,18 @@ namespace Fenmenex.Controls
         /// <returns></returns>
         protected virtual bool PreCheck(string str)
         {
-            bool resule = true;
             if(IsByteLengthFlow(str))
             {
-                resule = false;
-                return resule;
+                return false;
             }
             if (m_Reg_Type != "")
             {
                 if (!IsMatchCharType(str))
                 {
-                    resule = false;
-                    return resule;
+                    return false;
                 }
             }
-            return resule;
+            return true;
         }
 
         public virtual bool AddCharToValue(int SelectionStart, int SelectionLength, string str)
@@ -281,7 +275,6 @@ namespace Fenmenex.Controls
         /// <returns></returns>
         public virtual bool PasteToValue(int SelectionStart, int SelectionLength)
         {
-            bool resule = true;
             IDataObject iData = Clipboard.GetDataObject();
             String name = "";
             if((iData.GetDataPresent(DataFormats.Text)))
@@ -289,8 +282,7 @@ namespace Fenmenex.Controls
                 name = (String)iData.GetData(DataFormats.Text);
                 if (PreCheck(name))
                 {
-                    resule = AddCharToValue(SelectionStart, SelectionLength, name);
-                    return resule;
+                    return AddCharToValue(SelectionStart, SelectionLength, name);
                 }
                 return true ;
             }

@@ -113,12 +113,12 @@ namespace Fenmenex.FC
                     }
                     if (appTypes != null)
                     {
-                        foreach (Type ttt in appTypes)
+                        foreach (Type appType in appTypes)
                         {
                             // With a namespace given, only an exact full-name match is created.
-                            if (ttt.FullName == FullName)
+                            if (appType.FullName == FullName)
                             {
-                                ConstructorInfo cti = ttt.GetConstructor(Type.EmptyTypes);
+                                ConstructorInfo cti = appType.GetConstructor(Type.EmptyTypes);
                                 ClassID = (AutoMidClass)cti.Invoke(null);
                                 break;
                             }
@@ -138,14 +138,14 @@ namespace Fenmenex.FC
                         if (Fullnames[3] == " PublicKeyToken=null")
                         {
                             appTypes = asb.GetTypes();
-                            foreach (Type ttt in appTypes)
+                            foreach (Type appType in appTypes)
                             {
                                 // The match is by the ".Name" suffix. The first match in the first
                                 // such assembly wins when several namespaces hold a class with the
                                 // same name.
-                                if (ttt.FullName.EndsWith(classname2))
+                                if (appType.FullName.EndsWith(classname2))
                                 {
-                                    ConstructorInfo cti = ttt.GetConstructor(Type.EmptyTypes);
+                                    ConstructorInfo cti = appType.GetConstructor(Type.EmptyTypes);
                                     ClassID = (AutoMidClass)cti.Invoke(null);
                                     bFound = true;
                                     break;
