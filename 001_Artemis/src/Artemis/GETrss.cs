@@ -22,11 +22,11 @@ namespace Artemis
         public void StartReadRss(string Urlx)
         {
             Url = Urlx;
-            System.Threading.ThreadStart CycleThr1 = new System.Threading.ThreadStart(runGetTableload);
-            System.Threading.Thread CycleMyThrt1 = new System.Threading.Thread(CycleThr1);
+            System.Threading.ThreadStart start = new System.Threading.ThreadStart(runGetTableload);
+            System.Threading.Thread thread = new System.Threading.Thread(start);
             // Runs the fetch on a new thread. GetDataed is raised on that worker thread, so form
             // handlers must marshal back to the UI thread.
-            CycleMyThrt1.Start();
+            thread.Start();
         }
         void GetRss_GetDataed(object send, EventArgs e)
         {

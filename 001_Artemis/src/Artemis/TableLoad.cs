@@ -339,18 +339,18 @@ namespace Artemis
                 // FiledList holds the keys already handled, so each group is built only once.
                 if (FiledList.IndexOf(tbname) == -1)
                 {
-                    string counfd = "";
+                    string filter = "";
                     for (int j = 0; j <= gr.Length - 1; j++)
                     {
-                        counfd = counfd + DBCL.Fu_ToSqlString(gr[j]) + "='" + DBCL.Fu_All2String(seltb.Get_Value(i, gr[j])).Replace("'", "''") + "'";
+                        filter = filter + DBCL.Fu_ToSqlString(gr[j]) + "='" + DBCL.Fu_All2String(seltb.Get_Value(i, gr[j])).Replace("'", "''") + "'";
                         if (j != gr.Length - 1)
                         {
-                            counfd = counfd + " And ";
+                            filter = filter + " And ";
                         }
                     }
                     if (tbname != "")
                     {
-                        TableLoad New1 = seltb.Set_DataFind(counfd);
+                        TableLoad New1 = seltb.Set_DataFind(filter);
                         New1.TableName = tbname;
                         FiledList.Add(tbname);
                         dbls.Tables.Add(New1);
@@ -647,14 +647,14 @@ namespace Artemis
             XmlTextReader reader=null; ;
             try
             {
-                DbLOAD FECNDBLOAD = new DbLOAD();
+                DbLOAD dbls = new DbLOAD();
                 stream = new StringReader(StrXml);
                 reader = new XmlTextReader(stream);
                 // Clearing the resolver stops external DTDs and entities in the XML from being
                 // fetched.
                 reader.XmlResolver = null;
-                FECNDBLOAD.ReadXml(reader);
-                this.M_SetTabLoad(FECNDBLOAD.Tables[0]);
+                dbls.ReadXml(reader);
+                this.M_SetTabLoad(dbls.Tables[0]);
                 return true;
             }
             catch

@@ -38,9 +38,9 @@ namespace Artemis
             sousestr = sousestrx;
             fromLen = fromLenx;
             Tolen = Tolenx;
-            System.Threading.ThreadStart CycleThr1 = new System.Threading.ThreadStart(runbaidutranslate);
-            System.Threading.Thread CycleMyThrt1 = new System.Threading.Thread(CycleThr1);
-            CycleMyThrt1.Start();
+            System.Threading.ThreadStart start = new System.Threading.ThreadStart(runbaidutranslate);
+            System.Threading.Thread thread = new System.Threading.Thread(start);
+            thread.Start();
         }
         void runbaidutranslate()
         {
@@ -116,9 +116,9 @@ namespace Artemis
         {
             strvo = str;
             strResultLan = strResultLanx;
-            System.Threading.ThreadStart CycleThr1 = new System.Threading.ThreadStart(RunVoGoogle);
-            System.Threading.Thread CycleMyThrt1 = new System.Threading.Thread(CycleThr1);
-            CycleMyThrt1.Start();
+            System.Threading.ThreadStart start = new System.Threading.ThreadStart(RunVoGoogle);
+            System.Threading.Thread thread = new System.Threading.Thread(start);
+            thread.Start();
         }
         void RunVoGoogle()
         {
